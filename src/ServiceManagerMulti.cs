@@ -29,6 +29,9 @@ public class ServiceManagerMulti : MonoBehaviour {
     public string recoverGameURL;
     public string setGameResultURL;
 
+    public string signalRURL = "http://203.0.113.10/signalr";
+    public string connectionProbeURL = "http://google.com/";
+
     string hub = "MyHub";
     Connection signalrConnection;
 
@@ -38,12 +41,12 @@ public class ServiceManagerMulti : MonoBehaviour {
 
     void Start()
     {
-        StartCoroutine(GetGameProfile("Device_ID_21"));
+        StartCoroutine(GetGameProfile(SystemInfo.deviceUniqueIdentifier));
     }
 
     void ConnectViaSignalR()
     {
-        Uri uri = new Uri("http://203.0.113.10/signalr");
+        Uri uri = new Uri(signalRURL);
 
         Connection connection = new Connection(uri, new string[] { hub });
 
@@ -405,7 +408,7 @@ public class ServiceManagerMulti : MonoBehaviour {
         responseIsDone = false;
         loadingScreen.SetActive(true);
 
-        WWW www = new WWW("http://google.com/");
+        WWW www = new WWW(connectionProbeURL);
         yield return www;
         if (!string.IsNullOrEmpty(www.error))
         {

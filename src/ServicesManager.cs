@@ -25,6 +25,7 @@ public class ServicesManager : MonoBehaviour
     public string getLeaderBoardURL;
     public string pictureNotificationURL;
     public string pictureLocationURL;
+    public string connectionProbeURL = "http://google.com/";
 
     //static instance
     public static ServicesManager refrence;
@@ -371,7 +372,7 @@ public class ServicesManager : MonoBehaviour
         parameters.AddField("DeviceID", SystemInfo.deviceUniqueIdentifier);
 
         loadingScreen.SetActive(true);
-        WWW www = new WWW("http://google.com/");
+        WWW www = new WWW(connectionProbeURL);
 
         yield return www;
 
@@ -728,7 +729,7 @@ public class ServicesManager : MonoBehaviour
         //on
         loadingScreen.SetActive(true);
 
-        WWW www = new WWW("http://google.com/");
+        WWW www = new WWW(connectionProbeURL);
 
         yield return www;
 

@@ -2,6 +2,11 @@ using UnityEngine;
 
 public class ShowTotalCoin : MonoBehaviour {
 
+    void Start()
+    {
+        ShowCoins();
+    }
+
     public void ShowCoins()
     {
         // The coin total is stored encrypted and decrypted only for display.
