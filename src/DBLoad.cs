@@ -11,6 +11,7 @@ public class DBLoad : MonoBehaviour
     public List<string> notificationTexts;
     public List<string> oldNotificationTexts;
     public List<string> linkedNotification;
+    public List<string> oldLinkedNotification;
     private int notificationIndex = 0;
     public GameObject nextNoteButton;
     public GameObject installButton;
@@ -81,7 +82,7 @@ public class DBLoad : MonoBehaviour
                     }
 
                     oldNotificationTexts.Add(Fa.faConvertLine(notification.GetField("MSG").ToString()));
-                    linkedNotification.Add(notification.GetField("Link").ToString());
+                    oldLinkedNotification.Add(notification.GetField("Link").ToString());
 
                     //تخفیف
                     string discount = notification.GetField("Discount").ToString();
@@ -116,6 +117,7 @@ public class DBLoad : MonoBehaviour
             newMessageExists = true;
             userCoin = notifications.GetField("Coin").ToString();
             notificationTexts.Add(Fa.faConvertLine(notifications.GetField("Text").ToString()));
+            linkedNotification.Add(string.Empty);
             ServicesManager.refrence.RemovePrivateNotification();
             while (!ServicesManager.refrence.responseIsDone)
             {
@@ -281,6 +283,8 @@ public class DBLoad : MonoBehaviour
             nextNoteButton.SetActive(true);
             notificationTexts.Clear();
             notificationTexts.AddRange(oldNotificationTexts);
+            linkedNotification.Clear();
+            linkedNotification.AddRange(oldLinkedNotification);
             notificationText.text = notificationTexts[notificationIndex].Replace("\"", string.Empty);
             oldNoteReaded = true;
         }

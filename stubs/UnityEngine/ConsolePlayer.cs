@@ -124,6 +124,8 @@ namespace UnityEngine
             sb.Append(new string(' ', depth * 2)).Append(go.name);
             var text = go.GetComponent<Text>()?.text ?? go.GetComponent<TextMesh>()?.text ?? go.GetComponent<InputField>()?.text;
             if (!string.IsNullOrEmpty(text)) sb.Append(": ").Append(text.Replace("\n", " / "));
+            var picture = go.GetComponent<RawImage>()?.texture;
+            if (picture != null && picture.data.Length > 0) sb.Append(" [picture " + picture.name + "]");
             var button = go.GetComponent<Button>();
             if (button != null && !button.enabled) sb.Append(" [locked]");
             sb.Append('\n');
