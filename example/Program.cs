@@ -23,6 +23,7 @@ public static class Program
         Player.Print("device " + SystemInfo.deviceUniqueIdentifier + ", server " + url);
         Scenes.Register(url);
         Player.Boot();
+        Player.Run(1);
         ConsolePlayer.Run(Console.In);
     }
 }
