@@ -350,7 +350,7 @@ public static class Scenes
         Btn("Menu", null, levels.LoadMainMenu);
         if (zone + 1 < zones.Length) levels.nextZoneButton = Zone(Btn("NextZone", null, levels.LoadNextZone));
         else Unset(levels, "nextZoneButton");
-        if (zone > 0) levels.previousZoneButton = Zone(Btn("PreviousZone", null, levels.LoadPreviousZone));
+        if (zone > 0) levels.previousZoneButton = Btn("PreviousZone", null, levels.LoadPreviousZone).gameObject;
 
         var scroll = Play(levels);
         var tutorial1 = Tutorial1();

@@ -61,5 +61,9 @@ public class GUI_Manager : MonoBehaviour
         GameObject.FindGameObjectWithTag("GameController").GetComponent<Hints>().ResetRefrence();
         notesPanel.SetActive(false);
         scrollMenu.SetActive(true);
+        if (WordController.refrence.solved)
+        {
+            levelManager.CheckForUnlockedLevels();
+        }
     }
 }

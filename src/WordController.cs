@@ -62,7 +62,7 @@ public class WordController : MonoBehaviour
                     GameObject letter = Instantiate(answerLetters[j].gameObject, answerLetters[j].position, Quaternion.identity);
                     Destroy(letter.GetComponent<ButtonController>());
                     Destroy(letter.GetComponent<ButtonStatus>());
-                    letter.transform.SetParent(answerPlace[i]);
+                    letter.transform.SetParent(answerPlace[i].GetChild(j));
                     letter.GetComponent<ButtonAnimation>().preparForAnim((RectTransform)answerPlace[i].GetChild(j));
                 }
                 SoundManager.refrence.PlaySoundEffect(SoundManager.refrence.correctGuess, 1);
@@ -92,7 +92,6 @@ public class WordController : MonoBehaviour
             OlineScoreAndGift scoreAndGift = FindObjectOfType<OlineScoreAndGift>();
             scoreAndGift.SaveScore();
             scoreAndGift.SendScore();
-            levelManager.CheckForUnlockedLevels();
             return;
         }
         int nextLevel = PlayerPrefs.GetInt("NL", 1);
@@ -101,7 +100,6 @@ public class WordController : MonoBehaviour
             PlayerPrefs.SetInt("NL", nextLevel + 1);
             PlayerPrefs.Save();
             RewardAnimation.refrence.StartCoroutine(RewardAnimation.refrence.StartRewardAnimation(levelReward));
-            levelManager.CheckForUnlockedLevels();
         }
         else
         {

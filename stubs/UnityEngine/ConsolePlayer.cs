@@ -45,7 +45,11 @@ namespace UnityEngine
                     default: Player.Print("unknown command: " + words[0] + " (scene, click, type, drag, wait, show, prefs)"); return;
                 }
             }
-            catch (Exception e) { Player.Print("failed: " + (e is TargetInvocationException t ? t.InnerException.Message : e.Message)); }
+            catch (Exception e)
+            {
+                var cause = e is TargetInvocationException t ? t.InnerException : e;
+                Player.Print("failed: " + cause.Message + (cause is ArgumentException ? "" : " " + Player.Where(cause)));
+            }
             Player.Frame();
         }
 

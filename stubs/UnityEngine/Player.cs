@@ -107,7 +107,9 @@ namespace UnityEngine
             catch (TargetInvocationException e) { LogException(e.InnerException); }
         }
 
-        public static void LogException(Exception e) => Print("[exception] " + e.GetType().Name + ": " + e.Message + " " + e.StackTrace?.Split('\n').FirstOrDefault(l => !l.Contains("UnityEngine."))?.Trim());
+        public static void LogException(Exception e) => Print("[exception] " + e.GetType().Name + ": " + e.Message + " " + Where(e));
+        /// <summary>The game's own line the exception came from.</summary>
+        public static string Where(Exception e) => e.StackTrace?.Split('\n').FirstOrDefault(l => !l.Contains(" UnityEngine.") && !l.Contains(" System.") && !l.Contains(" Org.") && !l.Contains(" Newtonsoft."))?.Trim();
 
         internal static IDisposable Deferred() { deferring++; return new EndDefer(); }
         sealed class EndDefer : IDisposable
