@@ -413,6 +413,13 @@ public static class Scenes
         tutorial.hakim_Animation = Animated("Guide");
         tutorial.finger_Animation = Animated("Finger");
         tutorial.settingWindow = Player.Find("SettingMenu");
+        // the tutorial's own hint buttons: each tries its hint and goes on
+        var hints = UnityEngine.Object.FindObjectOfType<Hints>();
+        tutorial.hint_01 = Btn("TryLetter", tutorial.gameObject, hints.FindLetter, tutorial.NextStep).gameObject;
+        tutorial.hint_02 = Btn("TryClue", tutorial.gameObject, hints.ShowSentence, tutorial.NextStep).gameObject;
+        tutorial.close_Hint_02_Button = Btn("CloseClue", tutorial.gameObject, tutorial.NextStep).Show(UnityEngine.Object.FindObjectOfType<GUI_Manager>().notesPanel, false).gameObject;
+        tutorial.hint_03 = Btn("TryWord", tutorial.gameObject, hints.FindWord, tutorial.NextStep).gameObject;
+        foreach (var b in new[] { tutorial.hint_01, tutorial.hint_02, tutorial.close_Hint_02_Button, tutorial.hint_03 }) b.SetActive(false);
         return tutorial;
     }
 

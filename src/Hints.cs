@@ -499,9 +499,8 @@ public class Hints : MonoBehaviour
                 GUI_Manager.refrence.ShowNotesHint();
                 for (int i = 0; i < WordController.refrence.hintSentence.Count; i++)
                 {
-                    // Every clue sentence is appended in order. sentenceCounter must start at 0,
-                    // or the index runs past the end of the list.
-                    notes.text = notes.text + "\n" + Fa.faConvert(WordController.refrence.hintSentence[sentenceCounter]);
+                    // Every clue sentence is appended in order.
+                    notes.text = notes.text + "\n" + Fa.faConvert(WordController.refrence.hintSentence[i]);
                     sentenceCounter++;
                 }
                 canUseSentence = false;
