@@ -107,7 +107,8 @@ namespace UnityEngine
         /// <summary>Press on the first tile, move over the others in order, release.</summary>
         static void Drag(string[] tiles)
         {
-            var objects = tiles.Select(Need).ToList();
+            // a tile's place stands for the tile it holds
+            var objects = tiles.Select(Need).Select(g => g.components.Count == 1 && g.transform.childCount > 0 ? g.transform.GetChild(0).gameObject : g).ToList();
             Send(objects[0], "down", "OnMouseDown");
             Player.Frame();
             foreach (var go in objects.Skip(1)) { Send(go, "enter", "OnMouseEnter"); Player.Frame(); }

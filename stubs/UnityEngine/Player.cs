@@ -190,7 +190,6 @@ namespace UnityEngine
             }
             var co = new Coroutine { owner = owner, method = routine.GetType().Name };
             co.stack.Push(routine);
-            coroutines.Add(co);
             Step(co);
             return co;
         }
@@ -227,6 +226,9 @@ namespace UnityEngine
                 if (y is IEnumerator nested) { co.waitFor = co.owner.StartCoroutine(nested); if (co.waitFor == null) continue; }
                 else co.waitFor = y;
                 if (y is WaitForSeconds ws) co.resumeAt = Time.time + ws.seconds;
+                // As in the engine, waiting coroutines resume in the order they yielded.
+                coroutines.Remove(co);
+                coroutines.Add(co);
                 return;
             }
             co.done = true;
