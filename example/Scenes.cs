@@ -286,11 +286,11 @@ public static class Scenes
     }
 
     /// <summary>The objects a level is played with; returns the object that holds the levels.</summary>
-    static GameObject Play(LevelManager levels)
+    static GameObject Play(LevelManager levels, string scroll = "Scroll_View")
     {
         var gui = Add<GUI_Manager>("GUI_Manager");
         gui.levelManager = levels;
-        gui.scrollMenu = Obj("Scroll_View");
+        gui.scrollMenu = Obj(scroll);
         gui.scrollMenu.AddComponent<ScrollRect>();
         gui.settingMenu = Obj("SettingMenu");
         gui.notesPanel = Obj("Notes", null, false);
@@ -507,7 +507,7 @@ public static class Scenes
         services.errorScreen = Obj("ErrorScreen", null, false);
         Btn("DontTry", services.errorScreen, handler.DontTry);
         var levels = Add<LevelManager>("LevelManager");
-        var tables = Play(levels);
+        Play(levels, "Tables");
 
         var ui = Add<Multiplyer_UI>("Multiplyer_UI");
         ui.friendsIcon = Enumerable.Range(0, 4).Select(i => new Sprite { name = "icon" + i }).ToArray();

@@ -242,6 +242,9 @@ namespace GameServer
             });
         }
 
+        /// <summary>A ranked game of the profiles of two devices (as the hub makes it).</summary>
+        public string NewGameFor(string first, string second) { lock (gate) return NewGame(Profiles[first], Profiles[second]); }
+
         /// <summary>A ranked game of two profiles on one of the day's tables, in the shape of MultiplyerMatchData.RootObject.</summary>
         internal string NewGame(JObject first, JObject second)
         {
