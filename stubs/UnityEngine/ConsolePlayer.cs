@@ -72,7 +72,7 @@ namespace UnityEngine
             foreach (var c in go.components)
             {
                 if (component != null && c.GetType().Name != component) continue;
-                var m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && x.GetParameters().Length == (args == null ? 0 : Math.Min(x.GetParameters().Length, Math.Max(1, x.GetParameters().Length))));
+                var m = c.GetType().GetMethods().FirstOrDefault(x => x.Name == method && (x.GetParameters().Length == 0) == (args == null));
                 if (m == null) continue;
                 var ps = m.GetParameters();
                 var tokens = args == null ? new string[0] : ps.Length == 1 ? new[] { args } : args.Split(' ', ps.Length);
