@@ -62,7 +62,6 @@ namespace BestHTTP.SignalR
             UnityEngine.Player.Track(start);
         }
 
-        public void Close() => client?.StopAsync();
         internal void Fail(string error) => UnityEngine.Player.Post(() => OnError?.Invoke(this, error));
     }
 }

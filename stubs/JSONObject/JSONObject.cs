@@ -24,7 +24,6 @@ public class JSONObject
     }
 
     public bool IsArray => token is JArray;
-    public bool IsObject => token is JObject;
     public List<JSONObject> list => token is JContainer c ? c.Children().Select(t => new JSONObject(t is JProperty p ? p.Value : t)).ToList() : new List<JSONObject>();
 
     public bool HasField(string name) => token is JObject o && o.ContainsKey(name);

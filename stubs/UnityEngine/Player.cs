@@ -41,7 +41,6 @@ namespace UnityEngine
             int at = scenes.FindIndex(s => s.name == name);
             if (at >= 0) scenes[at] = (name, build); else scenes.Add((name, build));
         }
-        public static int SceneCount => scenes.Count;
         internal static (string name, int index) ActiveScene => activeScene < 0 ? ("", -1) : (scenes[activeScene].name, activeScene);
 
         /// <summary>Ends the current game: every object goes, scenes and prefs stay as set.</summary>
@@ -299,8 +298,6 @@ namespace UnityEngine
 
         /// <summary>Start the game: build index 0.</summary>
         public static void Boot() { Reset(); RequestScene(0); LoadNow(); }
-
-        public static void LoadScene(object scene) { RequestScene(scene); LoadNow(); }
 
         /// <summary>PLAN rule 15: a reference field the scene left unset gets a plain placeholder.</summary>
         static void Placeholders(List<GameObject> built)
