@@ -352,8 +352,8 @@ public class ServiceManagerMulti : MonoBehaviour {
     public IEnumerator _RecoverGameData(string secretCode)
     {
         JSONObject parameters = new JSONObject(JSONObject.Type.OBJECT);
-        parameters.AddField("Email", "player@mail.example");
-        parameters.AddField("DeviceID", "DEVICE_ID_PLACEHOLDER");
+        parameters.AddField("Email", PlayerPrefs.GetString("Email"));
+        parameters.AddField("DeviceID", SystemInfo.deviceUniqueIdentifier);
         parameters.AddField("SecretCode", secretCode);
 
         Debug.Log("Send : " + parameters.ToString());

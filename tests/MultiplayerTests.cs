@@ -102,11 +102,13 @@ public class MultiplayerTests : GameTest
         Register("device-1", "سارا", 1);
         Enter("device-1");
         Debug.quiet = false;
-        Do("click ServiceManagerMulti _CreateBackUP player@mail.example", "wait 1");
-        Assert.True(Printed("Create Backup : {\"Email\":\"player@mail.example\",\"Saved\":true}"));
-        Do("scene Main_Menu", "wait 1", "click Account", "click Recover", "type Email player@mail.example", "click SendEmail", "wait 1");
-        string code = server.Codes["player@mail.example"];
+        Do("click ServiceManagerMulti _CreateBackUP sara@home.example", "wait 1");
+        Assert.True(Printed("Create Backup : {\"Email\":\"sara@home.example\",\"Saved\":true}"));
+        Do("scene Main_Menu", "wait 1", "click Account", "click Recover", "type Email sara@home.example", "click SendEmail", "wait 1");
+        string code = server.Codes["sara@home.example"];
         Enter("device-1");
+        Do("click ServiceManagerMulti _RecoverGameData 000000", "wait 1");
+        Assert.True(Printed("[log] Recover Game Data : -3"));
         Do("click ServiceManagerMulti _RecoverGameData " + code, "wait 1");
         Assert.Contains(Player.Lines, l => l.StartsWith("[log] Recover Game Data : {\"Data\":") && l.Contains("\"UserName\":\"سارا\""));
         Do("click ServiceManagerMulti GetProfile unknown-device", "wait 1");
