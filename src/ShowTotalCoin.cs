@@ -2,7 +2,7 @@ using UnityEngine;
 
 public class ShowTotalCoin : MonoBehaviour {
 
-    void Start()
+    void OnEnable()
     {
         ShowCoins();
     }

@@ -23,6 +23,8 @@ public class FreeCoinAndSoundTests : GameTest
         Assert.Null(Find("Ad/CoinIcon"));
         Do("click Ad", "wait 1");
         Assert.Equal(830, Coins);
+        Do("click Back");
+        Assert.Equal("830", Text("MainMenu/Coins"));
     }
 
     [Fact]
