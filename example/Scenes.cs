@@ -180,7 +180,8 @@ public static class Scenes
         var timer = ad.gameObject.AddComponent<AdvertisementTimer>();
         timer.coinIcon = Obj("CoinIcon", ad.gameObject);
         timer.advTimerText = Add<Text>("Timer", ad.gameObject, false);
-        Btn("Install", freeCoins).onClick.AddListener(dbLoad, "InstallOtherApps", "bazaar://details?id=com.example.otherapp");
+        offer.amirzaButton = Btn("Install", freeCoins).gameObject;
+        offer.amirzaButton.GetComponent<Button>().onClick.AddListener(dbLoad, "InstallOtherApps", "bazaar://details?id=com.example.Amirza");
         offer.voteBottun = Btn("Vote", freeCoins).gameObject;
         offer.voteBottun.GetComponent<Button>().onClick.AddListener(dbLoad, "VoteToApp", "com.example.wordgame");
         var telegram = Btn("Telegram", freeCoins);
@@ -339,12 +340,13 @@ public static class Scenes
         levels.rewardPackBrainBefor = new[] { 20f };
         levels.rewardPackBrainAfter = new[] { 26f };
         var pack = levels.gameObject.AddComponent<PackReward>();
-        pack.rewardChest = Prefab("Chest");
+        pack.rewardChest = Prefab("Chest", typeof(DestroyOnclick));
         Obj("Box", pack.rewardChest);
         var amount = Obj("Reward", pack.rewardChest);
         Mesh("Amount", amount); Obj("Icon", amount); Mesh("Brain", Obj("BrainSize", amount));
         Mesh("Total", Obj("TotalCoins", pack.rewardChest));
-        pack.blackBox = Obj("ChestBlackBox", null, false);
+        Btn("CloseChest", pack.rewardChest, pack.rewardChest.GetComponent<DestroyOnclick>().DestroyNow);
+        pack.blackBox = Prefab("ChestBlackBox");
         Obj("Panel");
         levels.lastLevelSign = Obj("LastLevelSign");
         Btn("Menu", null, levels.LoadMainMenu);
@@ -366,8 +368,8 @@ public static class Scenes
             words.answerPlace = Rows(words.gameObject, answers.Split(' ').Select(a => a.Length));
 
             var level = Zone(Btn("Level" + (first + i), container));
-            level.transform.localPosition = new Vector3(100 * i, 0);
             Obj("Pos", level);
+            level.transform.localPosition = new Vector3(100 * i, 0);
             var assigner = level.AddComponent<PuzzelAsigner>();
             assigner.puzzel = words.gameObject;
             assigner.puzzelNumber = first + i;
@@ -395,7 +397,7 @@ public static class Scenes
         var dialog = Dialog("TutorialDialog", tutorial.gameObject, tutorial.NextStep);
         (tutorial.dialogBox, tutorial.Dialog, tutorial.nextButton) = dialog;
         tutorial.blackBox = Obj("TutorialBlackBox", tutorial.gameObject, false);
-        tutorial.finished_Button = Btn("Finished", tutorial.gameObject).gameObject;
+        tutorial.finished_Button = Btn("Finished", tutorial.gameObject, UnityEngine.Object.FindObjectOfType<GUI_Manager>().CloseLevel).gameObject;
         tutorial.finished_Button.SetActive(false);
         tutorial.tutorialAnimation_01 = Animated("Guide");
         tutorial.tutorialAnimation_02 = Animated("Finger");
@@ -437,7 +439,9 @@ public static class Scenes
         var rank = Label("Score", gui.rank, "0");
         var tables = Play(levels);
         gui.levelSprites = tables;
-        Obj("Tutorial_Online", null, true, typeof(Tutorial_Online)).GetComponent<Tutorial_Online>().fullSolvedAnimation = Obj("AllSolved", null, false);
+        var allSolved = Obj("AllSolved", null, false);
+        Obj("Tutorial_Online", null, true, typeof(Tutorial_Online)).GetComponent<Tutorial_Online>().fullSolvedAnimation = allSolved;
+        Btn("CloseAllSolved", allSolved, gui.ShowProfile, gui.ShowRank).Show(allSolved, false);
         var score = Add<OlineScoreAndGift>("OlineScoreAndGift");
         score.cupAnimator = score.gameObject.AddComponent<Animator>();
         score.score = Label("Points", score.gameObject);
@@ -482,6 +486,7 @@ public static class Scenes
             manager.tableSize = size;
             table.AddComponent<OnlineFreeCoinOffer>().advButton = ad.advButton;
             var click = table.GetComponent<Button>().onClick;
+            click.AddListener(ad.HideAdvButton);
             click.AddListener(table.GetComponent<OnlineFreeCoinOffer>().CheckForAdv);
             click.AddListener(assigner.AssignPuzzel);
             click.AddListener(() => PuzzelContainer.refrence.InstantiatePuzzel());

@@ -55,7 +55,7 @@ public class GUI_Manager : MonoBehaviour
         }
     }
 
-    void CloseLevel()
+    public void CloseLevel()
     {
         PuzzelContainer.refrence.DestroyPuzzel();
         GameObject.FindGameObjectWithTag("GameController").GetComponent<Hints>().ResetRefrence();

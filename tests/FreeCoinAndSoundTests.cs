@@ -55,6 +55,11 @@ public class FreeCoinAndSoundTests : GameTest
         Assert.Null(Find("Vote"));
         Assert.Null(Find("Share/ShareCoin"));
         Assert.Null(Find("Instagram/InstagramCoin"));
+        Assert.True(Printed("data=bazaar://details?id=com.example.Amirza, package=com.farsitel.bazaar"));
+        Assert.Null(Find("FreeCoinPanel/Install"));
+        Player.Reset();
+        OpenFreeCoins();
+        Assert.Null(Find("FreeCoinPanel/Install"));
     }
 
     [Fact]

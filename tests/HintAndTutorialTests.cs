@@ -67,7 +67,7 @@ public class HintAndTutorialTests : GameTest
         Do("drag T1 T2", "wait 5");
         Assert.NotNull(Find("Finished"));
         Assert.Equal(0, PlayerPrefs.GetInt("Ts"));
-        Do("click Back", "wait 1");
+        Do("click Finished", "wait 1");
         Assert.Equal(1, PlayerPrefs.GetInt("Ts"));
         Assert.Equal(1, GameAttribute.refrence.tutorialStatus);
         Assert.Null(Find("Finished"));

@@ -55,6 +55,8 @@ public class OnlineTests : GameTest
         Do("wait 4");
         Assert.Equal(530 + 300, Coins);
         Assert.NotNull(Find("AllSolved"));
+        Do("click CloseAllSolved", "click LeaderBoard", "wait 1");
+        Assert.NotNull(Find("LeaderBoardPanel"));
         Assert.Equal("No", PlayerPrefs.GetString("COG"));
         Assert.Equal("234567", PlayerPrefs.GetString("SOL"));
 
@@ -75,10 +77,10 @@ public class OnlineTests : GameTest
         Do("click Table3", "wait 1", "click AdButton", "wait 1");
         Assert.Equal(590, Coins);
         Assert.Equal("3,", PlayerPrefs.GetString("OFCOS"));
-        Do("click AdDialog/Next", "click Back", "click Table3", "wait 1");
-        Assert.Null(Find("AdButton"));
-        Do("click Back", "click Table4", "wait 1");
+        Do("click AdDialog/Next", "click Back", "click Table4", "wait 1");
         Assert.NotNull(Find("AdButton"));
+        Do("click Back", "click Table3", "wait 1");
+        Assert.Null(Find("AdButton"));
     }
 
     [Fact]

@@ -42,6 +42,7 @@ public class ZoneTests : GameTest
         Zone(3);
         Assert.Equal(new[] { true, true, true, false, false }, Enumerable.Range(1, 5).Select(Open));
         Assert.Equal(Find("Level3/Pos").transform.position.y + 10, Find("LastLevelSign").transform.position.y);
+        Assert.Equal(Find("Level3").transform.position.x, Find("LastLevelSign").transform.position.x);
         Assert.False(Find("NextZone").GetComponent<Button>().enabled);
         Do("wait 6");
         Assert.Equal(0.1f, Find("Scroll_View").GetComponent<ScrollRect>().horizontalNormalizedPosition, 2);
@@ -100,5 +101,9 @@ public class ZoneTests : GameTest
         Assert.Equal(530 + 25 + 150, Coins);
         Assert.Equal("705", Text("Chest(Clone)/TotalCoins/Total"));
         Assert.Equal("26%", Text("Chest(Clone)/Reward/BrainSize/Brain"));
+        Assert.NotNull(Find("Chest(Clone)/Box/ChestBlackBox(Clone)"));
+        Do("click CloseChest", "wait 1");
+        Assert.Null(Find("Chest(Clone)"));
+        Assert.Null(Find("ChestBlackBox"));
     }
 }
