@@ -111,7 +111,10 @@ namespace GameServer
             app.MapGet("/api/day", () => Day);
             app.MapGet("/api/grid/{**date}", () => Single(new JObject { ["Data"] = new JArray(Data["tables"].Select(t => new JObject { ["Data"] = t })) }));
             app.MapGet("/api/notifications", () => Single(Data["notifications"] ?? new JArray()));
-            app.MapGet("/api/pictures/{name}", () => Results.Bytes(blankPng, "image/png"));
+            app.MapGet("/api/pictures/{name}", (string name) =>
+            {
+                lock (gate) return Data["picture"] is JObject picture && (string)picture["ImgUrl"] == name ? Results.Bytes(blankPng, "image/png") : Results.NotFound();
+            });
 
             Post(app, "/api/register", b =>
             {
