@@ -41,6 +41,7 @@ public class ServicesManager : MonoBehaviour
 
     public InputField dateField;
     string[] dayAndRandInClient;
+    string gridDate;
     // Use this for initialization
     void Awake()
     {
@@ -51,7 +52,7 @@ public class ServicesManager : MonoBehaviour
 
     /// <summary>
     /// The stored value is split on commas; element 0 is compared against the server's day in
-    /// GetGrid, so it must be read before GetGrid runs.
+    /// GetGrid, so it must be read before GetGrid runs. GetGrid then keeps the server's day here.
     /// </summary>
     void Start()
     {
@@ -166,11 +167,11 @@ public class ServicesManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Appends to gridURL in place, so calling this twice stacks both dates onto the URL.
+    /// The date is appended to gridURL when GetGrid downloads, so gridURL itself stays as it is.
     /// </summary>
     public void GetGridByDate(string date)
     {
-        gridURL += date;
+        gridDate = date;
         StartCoroutine("GetGrid");
     }
 
@@ -199,9 +200,6 @@ public class ServicesManager : MonoBehaviour
             // change of day.
             if (PlayerPrefs.GetString("DOY", "Not Set") != responseText)
             {
-                PlayerPrefs.SetString("DOY", responseText);
-                PlayerPrefs.Save();
-
                 OnlineErrorHandler.refrence.service = OnlineErrorHandler.services.getTabels;
 
                 
@@ -209,15 +207,21 @@ public class ServicesManager : MonoBehaviour
                 // by GetDayOfYear.
                 refrence.responseIsDone = false;
 
-                StartCoroutine(DoGet(gridURL));
+                StartCoroutine(DoGet(gridURL + gridDate));
 
                 while (!responseIsDone)
                 {
                     yield return null;
                 }
 
-                PlayerPrefs.SetString("OnlL", responseText);
-                PlayerPrefs.Save();
+                // The marker is saved only with a downloaded grid, so a failed download is tried
+                // again.
+                if (!string.IsNullOrEmpty(responseText))
+                {
+                    PlayerPrefs.SetString("DOY", string.Join(",", dayAndRandInServer));
+                    PlayerPrefs.SetString("OnlL", responseText);
+                    PlayerPrefs.Save();
+                }
             }
             
             //if day of  year not equal to stored day of year
@@ -239,6 +243,7 @@ public class ServicesManager : MonoBehaviour
                 PlayerPrefs.SetInt("HI", 0);
                
                 PlayerPrefs.Save();
+                dayAndRandInClient = dayAndRandInServer;
             }
         }
         
@@ -338,9 +343,12 @@ public class ServicesManager : MonoBehaviour
 
 
         // Parses the decrypted reply as a user object; GetField results are passed on with
-        // ToString, so string fields keep their JSON quotes.
-        JSONObject user = new JSONObject(responseText);
-        GameAttribute.refrence.RecoverGameData(user.GetField("UserName").ToString(), user.GetField("Coin").ToString(), user.GetField("Score").ToString(), user.GetField("Email").ToString(), user.GetField("PLevel").ToString());
+        // ToString, so string fields keep their JSON quotes. A bare code reply recovers nothing.
+        if (responseText != "-1" && responseText != "0" && responseText != "1" && responseText != "2")
+        {
+            JSONObject user = new JSONObject(responseText);
+            GameAttribute.refrence.RecoverGameData(user.GetField("UserName").ToString(), user.GetField("Coin").ToString(), user.GetField("Score").ToString(), user.GetField("Email").ToString(), user.GetField("PLevel").ToString());
+        }
         
         yield return null;
     }
@@ -439,6 +447,7 @@ public class ServicesManager : MonoBehaviour
     IEnumerator GetNote()
     {
         responseIsDone = false;
+        responseText = string.Empty;
 
         //allocate data with get
         WWW www = new WWW(notificationURL);
@@ -603,9 +612,9 @@ public class ServicesManager : MonoBehaviour
         JSONObject user = new JSONObject(responseText);
 
 
-        // ToString on a JSON string field keeps its surrounding quotes in the stored value.
-        PlayerPrefs.SetString("UserName", user.GetField("UserName").ToString());
-        PlayerPrefs.SetString("Score", user.GetField("Score").ToString());
+        // ToString on a JSON string field keeps its surrounding quotes, which are stripped.
+        PlayerPrefs.SetString("UserName", user.GetField("UserName").ToString().Replace("\"", string.Empty));
+        PlayerPrefs.SetString("Score", user.GetField("Score").ToString().Replace("\"", string.Empty));
         PlayerPrefs.Save();
     }
 
@@ -637,7 +646,7 @@ public class ServicesManager : MonoBehaviour
     //Only send the name of the table you solved
     public void SendScoreToServer(string[] solved)
     {
-        // Uses the day read at startup, not the server's current day.
+        // Uses the server's day as GetGrid last read it.
         StartCoroutine(SendScore(dayAndRandInClient[0], SystemInfo.deviceUniqueIdentifier, solved));
     }
 
@@ -701,7 +710,7 @@ public class ServicesManager : MonoBehaviour
         parameters.AddField("DeviceID", devID);
 
 
-        StartCoroutine(DoPost(getScoreURL, "=" + EncDec.refrence.EncryptRJ256(parameters.ToString()), true, false));
+        StartCoroutine(DoPost(getLeaderBoardURL, "=" + EncDec.refrence.EncryptRJ256(parameters.ToString()), true, false));
         
         while (!responseIsDone)
         {

@@ -62,6 +62,7 @@ public class AccountTests : GameTest
         Do("click OK", "type SecretCode 1", "click SendCode", "wait 1", "click OK");
         Assert.NotNull(Find("SecretCodeForm"));
         Assert.Equal(530, Coins);
+        Assert.False(Printed("[exception]"));
     }
 
     [Fact]

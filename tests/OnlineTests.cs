@@ -1,4 +1,5 @@
 using System.Linq;
+using Newtonsoft.Json.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -32,6 +33,9 @@ public class OnlineTests : GameTest
     [Fact]
     public void SolvedTablesAddTheirScoreBySizeAndSendIt()
     {
+        var other = (JObject)server.Data["tables"][1].DeepClone();
+        other["Grid"] = 2;
+        ((JArray)server.Data["tables"]).Insert(0, other);
         Online();
         Assert.Equal(Fa.faConvert("مریم"), Text("Profile/Name"));
         Assert.Equal("0", Text("Rank/Score"));
@@ -42,7 +46,10 @@ public class OnlineTests : GameTest
         Assert.Equal("6", Text("Rank/Score"));
         Assert.Equal("6", PlayerPrefs.GetString("Score"));
         Assert.Equal(6, ServerScore(server));
+        Assert.Equal(server.Day.Split(',')[0], (string)server.Users["device-1"]["Scores"][0]["Day"]);
         Assert.Equal("", PlayerPrefs.GetString("TSOL"));
+        Do("click ServicesManager GetGrid", "wait 1");
+        Assert.Equal("23", PlayerPrefs.GetString("SOL"));
         Assert.False(Find("Table2").GetComponent<Button>().enabled);
         Assert.True(Find("Table4").GetComponent<Button>().enabled);
     }
@@ -62,8 +69,13 @@ public class OnlineTests : GameTest
 
         Do("scene Online_Scene", "wait 3");
         Assert.False(Find("Table7").GetComponent<Button>().enabled);
-        server.Day = "349,1";
+        server.Day = (System.DateTime.Now.DayOfYear + 1) + ",1";
+        var tables = server.Data["tables"];
+        server.Data.Remove("tables");
         Do("scene Online_Scene", "wait 3");
+        server.Data["tables"] = tables;
+        Do("scene Online_Scene", "wait 3");
+        Assert.NotEmpty(PlayerPrefs.GetString("OnlL"));
         Assert.Equal("", PlayerPrefs.GetString("SOL"));
         Assert.Equal("Yes", PlayerPrefs.GetString("COG"));
         Assert.True(Find("Table7").GetComponent<Button>().enabled);

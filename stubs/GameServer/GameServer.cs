@@ -170,10 +170,10 @@ namespace GameServer
             {
                 var user = User((string)b["DeviceID"]);
                 if (user == null) return "0";
-                foreach (var table in b["Solved"]) ((JArray)user["Scores"]).Add(new JObject { ["Date"] = DateTime.Now, ["Points"] = points.TryGetValue((string)table, out var p) ? p : 0 });
+                foreach (var table in b["Solved"]) ((JArray)user["Scores"]).Add(new JObject { ["Date"] = DateTime.Now, ["Day"] = b["DayOfYear"], ["Points"] = points.TryGetValue((string)table, out var p) ? p : 0 });
                 return "1";
             });
-            Post(app, "/api/getScore", b =>
+            Post(app, "/api/getLeaderBoard", b =>
             {
                 var me = User((string)b["DeviceID"]);
                 if (me == null) return "0";
