@@ -268,14 +268,13 @@ public static class Scenes
     }
 
     /// <summary>A table template for online and multiplayer tables: eight letter places and four rows, filled by SetupOnlineLevel.</summary>
-    static GameObject[] Templates(bool multi)
+    static GameObject[] Templates()
     {
         var letters = Alphabet.Select(c => Tile("Tile_" + c, null, c)).Prepend(Tile("Blocked", null, '#')).ToArray();
         return Enumerable.Range(0, 6).Select(k =>
         {
             var words = Puzzle("Table" + (k + 1), "", "");
             words.answerWord.Clear(); words.hintSentence.Clear();
-            words.isMultiLevel = multi;
             var setup = words.gameObject.AddComponent<SetupOnlineLevel>();
             setup.tableSize = k + 2;
             setup.lettersPrefab = letters;
@@ -472,7 +471,7 @@ public static class Scenes
         (ad.dialogBox, ad.Dialog, ad.nextButton) = Dialog("AdDialog", null, ad.ShowPreLoadLevel);
         ad.nextButton.GetComponent<Button>().Show(ad.dialogBox, false).Show(ad.blackBox, false);
 
-        var templates = Templates(false);
+        var templates = Templates();
         var container = Obj("LevelContainer", tables);
         container.tag = "LevelContainer";
         for (int size = 2; size <= 7; size++)
@@ -534,7 +533,7 @@ public static class Scenes
         ui.openTablesList = List("OpenTables", "TableRow", ui.ShowOpenTables, out ui.openedTableRow);
         var setup = ui.openedTableRow.AddComponent<SetupMultiplyerLevel>();
         setup.puzzleClip = Player.Find("PuzzleClip");
-        setup.levelTemplates = Templates(true);
+        setup.levelTemplates = Templates();
         ui.openedTableRow.AddComponent<Button>().onClick.AddListener(setup.SetupLevel);
         ui.addFriendForm = Obj("AddFriendForm", ui.gameObject, false);
         ui.friendRequestField = Add<InputField>("FriendName", ui.addFriendForm);

@@ -17,8 +17,8 @@ public class SetupOnlineLevel : MonoBehaviour {
     public MultiplyerMatchData.RootObject matchData;
 
     /// <summary>
-    /// Runs on the instantiated puzzle before Start, so isMultiLevel must already be set by the
-    /// spawner, as SetupMultiplyerLevel does.
+    /// Runs on the instantiated puzzle before the spawner can set isMultiLevel; Start undoes the
+    /// online flag for a multiplayer level.
     /// </summary>
     void Awake()
     {
@@ -35,6 +35,7 @@ public class SetupOnlineLevel : MonoBehaviour {
             StartCoroutine(GetGrid(tableSize));
         else
         {
+            WordController.refrence.isOnlineLevel = false;
         }
 	}
 
@@ -67,10 +68,13 @@ public class SetupOnlineLevel : MonoBehaviour {
                 {
                     tabeData.GetField("Data", (JSONObject grid) => 
                     {
-                        // Several stored grids can share a size; their cells, words and hints
-                        // would all be appended.
+                        // Several stored grids can share a size; the last one is kept, as
+                        // OnlineLevelManager picks its template.
                         if (tableSize == int.Parse(grid.GetField("Grid").ToString().Replace("\"",string.Empty)))
                         {
+                            contentLetter.Clear();
+                            answerWord.Clear();
+                            hintSentences.Clear();
                             foreach (JSONObject Cells in grid.GetField("Cells").list)
                             {
                                 contentLetter.Add(int.Parse(Cells.GetField("cell").ToString().Trim('"')));

@@ -38,6 +38,7 @@ public class MultiplayerTests : GameTest
         Assert.Equal(new[] { "علی" }, Names("OpenTables"));
         Do("click TableRow(Clone)", "wait 1", "drag P1 P2", "drag P3 P2");
         Assert.True(WordController.refrence.isMultiLevel);
+        Assert.False(WordController.refrence.isOnlineLevel);
         Assert.True(WordController.refrence.solved);
     }
 
