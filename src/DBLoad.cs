@@ -87,7 +87,7 @@ public class DBLoad : MonoBehaviour
                     //تخفیف
                     string discount = notification.GetField("Discount").ToString();
                     string[] discountProperties = discount.Replace("\"", string.Empty).Split(',');
-                    if (discountProperties.Length > 2)
+                    if (discountProperties.Length > 4)
                     {
                         GameAttribute.refrence.discount[0] = int.Parse(discountProperties[0].ToString());
                         GameAttribute.refrence.discount[1] = int.Parse(discountProperties[1].ToString());
@@ -265,7 +265,8 @@ public class DBLoad : MonoBehaviour
         pic.color = new Color(pic.color.r, pic.color.g, pic.color.b, 0);
         WWW www = new WWW(picUrl);
         yield return www;
-        www.LoadImageIntoTexture(t);
+        if (string.IsNullOrEmpty(www.error))
+            www.LoadImageIntoTexture(t);
 
         pic.material.mainTexture = t;
         pic.color = new Color(pic.color.r, pic.color.g, pic.color.b, 255);

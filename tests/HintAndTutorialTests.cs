@@ -35,9 +35,13 @@ public class HintAndTutorialTests : GameTest
         Assert.Equal("\n" + Fa.faConvert("بالای تن") + "\n" + Fa.faConvert("جای مهر"), Text("Notes/Notes"));
         Do("click HintClue");
         Assert.Equal(710, Coins);
+        Do("click HintLetter");
         Do("click Back", "click Level2", "wait 2");
         Assert.Equal("س", Slot(1, 1));
         Assert.Equal("ر", Slot(1, 2));
+        Do("click HintClue");
+        Assert.Equal(290, Coins);
+        Assert.Equal("\n" + Fa.faConvert("بالای تن") + "\n" + Fa.faConvert("جای مهر"), Text("Notes/Notes"));
     }
 
     [Fact]

@@ -55,11 +55,12 @@ public class MainMenuTests : GameTest
     [Fact]
     public void OnlyAMessageWithANewIdAddsCoins()
     {
-        Messages();
+        Messages("10,20,30");
         PlayerPrefs.SetInt("NoteID", 1);
         Boot();
         Assert.Equal(480 + 70, Coins);
         Assert.Equal(Fa.faConvertLine("پیام دوم"), Text("NotificationBox/Message"));
+        Assert.Equal("نصب", Text("Install/Text"));
     }
 
     [Fact]
