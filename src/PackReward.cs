@@ -29,7 +29,7 @@ public class PackReward : MonoBehaviour
         tmp_Chest.transform.SetParent(GameObject.Find("Panel").transform);
         tmp_LockScreenBox = (GameObject)Instantiate(blackBox, chestposition, Quaternion.identity);
         tmp_LockScreenBox.transform.SetParent(tmp_Chest.transform.GetChild(0).transform);
-        blackBox.SetActive(true);
+        tmp_LockScreenBox.SetActive(true);
         rewardAmount = tmp_Chest.transform.GetChild(1).GetComponentInChildren<TextMesh>();
         rewardAmount.text = "+ " + rewardCoins;
         totalCoin = tmp_Chest.transform.GetChild(2).GetComponentInChildren<TextMesh>();

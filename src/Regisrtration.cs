@@ -176,7 +176,7 @@ public class Regisrtration : MonoBehaviour {
                 ShowResponseNote(Fa.faConvert("ایمیلی حاوی کد بازیابی \n برای شما ارسال گردید "));
             }
 
-            if (ServicesManager.refrence.responseText == "2")
+            else
             {
                 actionPath = ActionPath.MainMenu;
                 ShowResponseNote(Fa.faConvert("بازیابی اکانت \n برای شما\n  امکان پذیر نیست"));

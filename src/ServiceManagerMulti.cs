@@ -29,7 +29,7 @@ public class ServiceManagerMulti : MonoBehaviour {
     public string recoverGameURL;
     public string setGameResultURL;
 
-    public string signalRURL = "http://203.0.113.10/signalr";
+    public string signalRURL = "https://203.0.113.10/signalr";
     public string connectionProbeURL = "http://google.com/";
 
     string hub = "MyHub";
@@ -263,7 +263,7 @@ public class ServiceManagerMulti : MonoBehaviour {
         }
         Debug.Log(parameters.ToString());
 
-        if (responseText == "0")
+        if (responseText == "0" || responseText.StartsWith("-"))
         {
             Debug.Log("no profile found");
 
