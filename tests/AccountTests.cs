@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>Jobs 6 and 7: backup, recovery, the e-mail reward and the way into the online mode.</summary>
+/// <summary>Backup, recovery, the e-mail reward and the way into the online mode.</summary>
 public class AccountTests : GameTest
 {
     const string Mail = "player@mail.example";

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 4 and 12: the free coin panel and the sound button.</summary>
+/// <summary>The free coin panel and the sound button.</summary>
 public class FreeCoinAndSoundTests : GameTest
 {
     void OpenFreeCoins()

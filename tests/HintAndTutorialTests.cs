@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 10 and 11: the three hints, and the two tutorials.</summary>
+/// <summary>The three hints, and the two tutorials.</summary>
 public class HintAndTutorialTests : GameTest
 {
     void Level(int level, int nextLevel, int tutorialStatus = 2)

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 14: the total, weekly and monthly boards.</summary>
+/// <summary>The total, weekly and monthly boards.</summary>
 public class LeaderBoardTests : GameTest
 {
     void Board()

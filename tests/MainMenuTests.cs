@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 1-3: messages and gifts, the discount offer and the picture message at start.</summary>
+/// <summary>Messages and gifts, the discount offer and the picture message at start.</summary>
 public class MainMenuTests : GameTest
 {
     const string Link = "bazaar://details?id=com.example.app,ACTION_VIEW,com.farsitel.bazaar,1";

@@ -5,7 +5,7 @@ using Newtonsoft.Json.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs 16-19: the multiplayer profile, open tables, the ranked match, friends and the account calls.</summary>
+/// <summary>The multiplayer profile, open tables, the ranked match, friends and the account calls.</summary>
 public class MultiplayerTests : GameTest
 {
     void Register(string device, string name, int icon)

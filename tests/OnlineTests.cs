@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 13 and 15: the six daily tables and the network error screen.</summary>
+/// <summary>The six daily tables and the network error screen.</summary>
 public class OnlineTests : GameTest
 {
     static readonly (int size, string[] drags)[] solutions =

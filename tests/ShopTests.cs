@@ -2,7 +2,7 @@ using Soomla.Store;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Job 5: the shop and the billing stand-in.</summary>
+/// <summary>The shop and the billing stand-in.</summary>
 public class ShopTests : GameTest
 {
     [Fact]

@@ -4,7 +4,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 8 and 9: the level map of a zone and playing a level through WordController.</summary>
+/// <summary>The level map of a zone and playing a level through WordController.</summary>
 public class ZoneTests : GameTest
 {
     void Zone(int nextLevel = 1)

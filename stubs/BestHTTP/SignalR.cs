@@ -1,6 +1,6 @@
 // Stand-in for BestHTTP's SignalR client: hands on to Microsoft.AspNetCore.SignalR.Client.
 // Open connects with the headers the authentication provider sets; callbacks reach the scripts
-// on the main thread (PLAN rule 10).
+// on the main thread.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine's player on a phone: reads commands one a line, runs frames
-// between them and prints what the player would see (PLAN: "The console player").
+// between them and prints what the player would see.
 using System;
 using System.Collections;
 using System.Globalization;

@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: WWW over real HTTP (PLAN rule 9), PlayerPrefs saved to this
-// device's file (rule 8), and the device's Android classes, which print the intent (rule 12).
+// Stand-in for the Unity engine: WWW over real HTTP, PlayerPrefs saved to this device's
+// file, and the device's Android classes, which print the intent.
 using System;
 using System.Collections.Generic;
 using System.IO;

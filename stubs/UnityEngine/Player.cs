@@ -1,5 +1,5 @@
-// Stand-in for the Unity engine: the player loop (PLAN rules 1-3, 6, 7, 10, 13, 14), scenes and
-// the placeholders a scene file would have wired (rule 15).
+// Stand-in for the Unity engine: the player loop, scenes and the placeholders a scene file
+// would have wired.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -299,7 +299,7 @@ namespace UnityEngine
         /// <summary>Start the game: build index 0.</summary>
         public static void Boot() { Reset(); RequestScene(0); LoadNow(); }
 
-        /// <summary>PLAN rule 15: a reference field the scene left unset gets a plain placeholder.</summary>
+        /// <summary>A reference field the scene left unset gets a plain placeholder.</summary>
         static void Placeholders(List<GameObject> built)
         {
             var scripts = built.SelectMany(g => g.components).Where(c => Serialization.Scripted(c.GetType())).ToList();

@@ -1,5 +1,5 @@
 // Stand-in for the Unity engine: Instantiate copies a whole prefab (objects, components, field
-// values), with references inside the copy pointing at the copy (PLAN rule 5).
+// values), with references inside the copy pointing at the copy.
 using System;
 using System.Collections;
 using System.Collections.Generic;

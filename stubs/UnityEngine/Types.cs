@@ -61,7 +61,7 @@ namespace UnityEngine
 
     public static class Time
     {
-        /// <summary>The frame's step: game time runs ahead of the clock (PLAN rule 14).</summary>
+        /// <summary>The frame's step: game time runs ahead of the clock.</summary>
         public static float deltaTime = 0.02f;
         public static float time { get; internal set; }
     }
@@ -78,7 +78,7 @@ namespace UnityEngine
 
     public static class Application
     {
-        /// <summary>The device stand-in prints the address that would open (PLAN rule 12).</summary>
+        /// <summary>The device stand-in prints the address that would open.</summary>
         public static void OpenURL(string url) => Player.Print("[device] open " + url);
         public static bool isPlaying => true;
     }

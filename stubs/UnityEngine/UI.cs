@@ -99,7 +99,7 @@ namespace UnityEngine.SceneManagement
 
     public static class SceneManager
     {
-        /// <summary>Takes effect at the end of the frame (PLAN rule 6).</summary>
+        /// <summary>Takes effect at the end of the frame.</summary>
         public static void LoadScene(int sceneBuildIndex) => Player.RequestScene(sceneBuildIndex);
         public static void LoadScene(string sceneName) => Player.RequestScene(sceneName);
         public static Scene GetActiveScene() => new Scene { name = Player.ActiveScene.name, buildIndex = Player.ActiveScene.index };
