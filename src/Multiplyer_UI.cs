@@ -29,7 +29,7 @@ public class Multiplyer_UI : MonoBehaviour
 			for (int i=0; i<services.user.Data.Friends.Count; i++) {
 				// Only approved friendships appear here; pending ones go to the two request lists.
 				if (services.user.Data.Friends [i].Approved == true) {
-					GameObject _tmp = (GameObject)Instantiate (friendRowTmp);
+					GameObject _tmp = Instantiate (friendRowTmp);
 					_tmp.transform.SetParent (friendRowTmp.transform.parent);
 					_tmp.transform.localScale = Vector3.one;
 					_tmp.SetActive (true);
@@ -55,7 +55,7 @@ public class Multiplyer_UI : MonoBehaviour
 		if ((services.user.Data.Friends != null) && (frienRequestRowTmp.transform.parent.childCount == 1)) {
 			for (int i=0; i<services.user.Data.Friends.Count; i++) {
 				if ((services.user.Data.Friends [i].Applicator == false) && (services.user.Data.Friends [i].Approved == false)) {
-					GameObject _tmp = (GameObject)Instantiate (frienRequestRowTmp);
+					GameObject _tmp = Instantiate (frienRequestRowTmp);
 					_tmp.transform.SetParent (frienRequestRowTmp.transform.parent);
 					_tmp.transform.localScale = Vector3.one;
 					_tmp.SetActive (true);
@@ -78,7 +78,7 @@ public class Multiplyer_UI : MonoBehaviour
 		if ((services.user.Data.Friends != null) && (sentFriendRequestRowTmp.transform.parent.childCount == 1)) {
 			for (int i=0; i<services.user.Data.Friends.Count; i++) {
 				if ((services.user.Data.Friends [i].Applicator == true) && (services.user.Data.Friends [i].Approved == false)) {
-					GameObject _tmp = (GameObject)Instantiate (sentFriendRequestRowTmp);
+					GameObject _tmp = Instantiate (sentFriendRequestRowTmp);
 					_tmp.transform.SetParent (sentFriendRequestRowTmp.transform.parent);
 					_tmp.transform.localScale = Vector3.one;
 					_tmp.SetActive (true);
@@ -139,7 +139,7 @@ public class Multiplyer_UI : MonoBehaviour
 		// hidden template.
 		if ((services.openTabels.Count > 0) && (openedTableRow.transform.parent.childCount == 1)) {
 			for (int i=0; i<services.openTabels.Count; i++) {
-				GameObject _tmp = (GameObject)Instantiate (openedTableRow);
+				GameObject _tmp = Instantiate (openedTableRow);
 				_tmp.transform.SetParent (openedTableRow.transform.parent);
 				_tmp.transform.localScale = Vector3.one;
 				_tmp.SetActive (true);

@@ -25,9 +25,9 @@ public class PackReward : MonoBehaviour
         coinCounter = rewardCoins;
         lastBrainSize = lastBrain;
         nextBrainSize = nextBrain;
-        tmp_Chest = Instantiate(rewardChest, chestposition, Quaternion.identity) as GameObject;
+        tmp_Chest = Instantiate(rewardChest, chestposition, Quaternion.identity);
         tmp_Chest.transform.SetParent(GameObject.Find("Panel").transform);
-        tmp_LockScreenBox = (GameObject)Instantiate(blackBox, chestposition, Quaternion.identity);
+        tmp_LockScreenBox = Instantiate(blackBox, chestposition, Quaternion.identity);
         tmp_LockScreenBox.transform.SetParent(tmp_Chest.transform.GetChild(0).transform);
         tmp_LockScreenBox.SetActive(true);
         rewardAmount = tmp_Chest.transform.GetChild(1).GetComponentInChildren<TextMesh>();

@@ -33,19 +33,19 @@ public class ParticleManager : MonoBehaviour
     public IEnumerator PlayOpenLevelEffect(Transform pos, float delay)
     {
         yield return new WaitForSeconds(delay);
-        openLevel_P = Instantiate(openLevelParticle, pos.position, Quaternion.identity) as GameObject;
+        openLevel_P = Instantiate(openLevelParticle, pos.position, Quaternion.identity);
         openLevel_P.transform.SetParent(pos);
     }
     public IEnumerator PlayCurrentLevelEffect(Transform pos, float delay)
     {
         yield return new WaitForSeconds(delay);
-        currentLevel_P = Instantiate(currentLevelParticle, pos.position, Quaternion.identity) as GameObject;
+        currentLevel_P = Instantiate(currentLevelParticle, pos.position, Quaternion.identity);
         currentLevel_P.transform.SetParent(pos);
     }
     public IEnumerator PlayWinEffect(Transform pos, float delay)
     {
         yield return new WaitForSeconds(delay);
-        win_P = Instantiate(winParticle, pos.position, Quaternion.identity) as GameObject;
+        win_P = Instantiate(winParticle, pos.position, Quaternion.identity);
         win_P.transform.SetParent(pos);
     }
 }

@@ -17,7 +17,7 @@ public class PuzzelContainer : MonoBehaviour {
 
     public void InstantiatePuzzel()
     {
-        puzzelInstance = (GameObject)Instantiate(puzzel);
+        puzzelInstance = Instantiate(puzzel);
         puzzelInstance.transform.SetParent(GameObject.Find("PuzzleClip").transform);
         puzzelInstance.transform.localScale = Vector3.one;
         puzzelInstance.GetComponent<RectTransform>().anchoredPosition = new Vector2(0,0);

@@ -12,7 +12,7 @@ public class SetupMultiplyerLevel : MonoBehaviour {
     public void SetupLevel()
     {
         // tableSolotion is 1-based, so 1 selects levelTemplates[0].
-        GameObject puzzle = Instantiate(levelTemplates[tableSolotion-1]) as GameObject;
+        GameObject puzzle = Instantiate(levelTemplates[tableSolotion-1]);
 
         puzzle.GetComponent<WordController>().isMultiLevel = true;
         puzzle.transform.SetParent(puzzleClip.transform);

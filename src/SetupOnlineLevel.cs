@@ -148,7 +148,7 @@ public class SetupOnlineLevel : MonoBehaviour {
         {
             // contentLetter needs at least letterPlaces.Length entries, each a valid lettersPrefab
             // index, e.g. cell 3 spawns lettersPrefab[3].
-            letter = Instantiate(lettersPrefab[contentLetter[i]],letterPlaces[i].transform.position,Quaternion.identity) as GameObject;
+            letter = Instantiate(lettersPrefab[contentLetter[i]],letterPlaces[i].transform.position,Quaternion.identity);
             letter.transform.SetParent(letterPlaces[i].transform);
             letter.transform.localScale = Vector3.one;           
         }

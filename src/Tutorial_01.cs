@@ -55,7 +55,7 @@ public class Tutorial_01 : MonoBehaviour
 		nextButton.SetActive (true);
 		settingWindow.SetActive (false);
 		// The guide animation is kept in tmp so the next step can destroy it.
-		tmp = Instantiate (tutorialAnimation_01, hakimPosition, Quaternion.identity) as GameObject;
+		tmp = Instantiate (tutorialAnimation_01, hakimPosition, Quaternion.identity);
 		anim = tmp.GetComponent<Animator> ();
 		anim.SetBool("Talk",true);
         Dialog.text = Fa.faConvert("به نام خداوند جان آفرین \nحکیم سخن در زبان آفرین \nدرود عزیزان \nبه دنیای شیرین باقلوا خوش آمدید \n من حکیم کلمات هستم \n\n\n\n");
@@ -81,7 +81,7 @@ public class Tutorial_01 : MonoBehaviour
             settingWindow.SetActive(true);
             // Spawned under the canvas and centred there, since its prefab position is ignored
             // after parenting.
-            tmp = Instantiate(tutorialAnimation_02, tutorialAnimation_02.transform.position, Quaternion.identity) as GameObject;
+            tmp = Instantiate(tutorialAnimation_02, tutorialAnimation_02.transform.position, Quaternion.identity);
             tmp.transform.SetParent(canvasTransform);
             tmp.transform.position = Vector3.zero;
             tmp.transform.localPosition = Vector3.zero;
@@ -112,7 +112,7 @@ public class Tutorial_01 : MonoBehaviour
 		isFinished = true;
 
 		yield return new WaitForSeconds (3.75f);
-		tmp = Instantiate (tutorialAnimation_03, tutorialAnimation_03.transform.position, Quaternion.identity) as GameObject;
+		tmp = Instantiate (tutorialAnimation_03, tutorialAnimation_03.transform.position, Quaternion.identity);
 		settingWindow.SetActive (false);
 		finished_Button.SetActive (true);
 		

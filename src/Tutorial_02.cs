@@ -53,7 +53,7 @@ public class Tutorial_02 : MonoBehaviour {
 		dialogBox.SetActive (true);
 		settingWindow.SetActive (false);
 		nextButton.SetActive (true);
-		tmp = Instantiate (hakim_Animation, hakimPosition, Quaternion.identity) as GameObject;
+		tmp = Instantiate (hakim_Animation, hakimPosition, Quaternion.identity);
 		anim = tmp.GetComponent<Animator> ();
 		anim.SetBool("Talk",true);
         Dialog.text = Fa.faConvert("اگر در این بازی نیازمند یاری بودی \nمیتوانی از دکمه های پایین صفحه \nاستفاده کنی \n\n\n\n\n\n");
@@ -76,7 +76,7 @@ public class Tutorial_02 : MonoBehaviour {
 	private IEnumerator DelaySpawn(float delayTime)
 	{
 		yield return new WaitForSeconds (delayTime);
-		tmp = Instantiate (hakim_Animation, hakimPosition, Quaternion.identity) as GameObject;
+		tmp = Instantiate (hakim_Animation, hakimPosition, Quaternion.identity);
 		anim = tmp.GetComponent<Animator> ();
 		blackBox.GetComponentInChildren<Image> ().fillAmount = 1;
 		dialogBox.SetActive (true);
@@ -100,7 +100,7 @@ public class Tutorial_02 : MonoBehaviour {
 		if (countre == 1) 
 		{
 			Destroy(tmp);
-			tmp = Instantiate (finger_Animation, finger_01_pos, Quaternion.identity) as GameObject;
+			tmp = Instantiate (finger_Animation, finger_01_pos, Quaternion.identity);
 			tmp.GetComponent<Animator>().CrossFade("Down",0);
 			dialogBox.SetActive (false);
 			nextButton.SetActive (false);
@@ -132,7 +132,7 @@ public class Tutorial_02 : MonoBehaviour {
 		if (countre == 4) 
 		{
 			Destroy(tmp);
-			tmp = Instantiate (finger_Animation, finger_02_pos, Quaternion.identity) as GameObject;
+			tmp = Instantiate (finger_Animation, finger_02_pos, Quaternion.identity);
 			tmp.GetComponent<Animator>().CrossFade("Down",0);
 			dialogBox.SetActive (false);
 			nextButton.SetActive (false);
@@ -148,7 +148,7 @@ public class Tutorial_02 : MonoBehaviour {
 			Destroy(tmp);
 			blackBox.SetActive (true);
 			blackBox.GetComponentInChildren<Image> ().fillAmount = 0;
-			tmp = Instantiate (finger_Animation, finger_03_pos, Quaternion.identity) as GameObject;
+			tmp = Instantiate (finger_Animation, finger_03_pos, Quaternion.identity);
 			// The Up animation points at the close button of the pointer hint instead of pressing
 			// a hint.
 			tmp.GetComponent<Animator>().CrossFade("Up",0);
@@ -176,7 +176,7 @@ public class Tutorial_02 : MonoBehaviour {
 		if (countre == 8) 
 		{
 			Destroy(tmp);
-			tmp = Instantiate (finger_Animation, finger_04_pos, Quaternion.identity) as GameObject;
+			tmp = Instantiate (finger_Animation, finger_04_pos, Quaternion.identity);
 			tmp.GetComponent<Animator>().CrossFade("Down",0);
 			dialogBox.SetActive (false);
 			nextButton.SetActive (false);
