@@ -89,11 +89,11 @@ public class DBLoad : MonoBehaviour
                     string[] discountProperties = discount.Replace("\"", string.Empty).Split(',');
                     if (discountProperties.Length > 4)
                     {
-                        GameAttribute.refrence.discount[0] = int.Parse(discountProperties[0].ToString());
-                        GameAttribute.refrence.discount[1] = int.Parse(discountProperties[1].ToString());
-                        GameAttribute.refrence.discount[2] = int.Parse(discountProperties[2].ToString());
-                        GameAttribute.refrence.discount[3] = int.Parse(discountProperties[3].ToString());
-                        GameAttribute.refrence.discount[4] = int.Parse(discountProperties[4].ToString());
+                        GameAttribute.refrence.discount[0] = int.Parse(discountProperties[0]);
+                        GameAttribute.refrence.discount[1] = int.Parse(discountProperties[1]);
+                        GameAttribute.refrence.discount[2] = int.Parse(discountProperties[2]);
+                        GameAttribute.refrence.discount[3] = int.Parse(discountProperties[3]);
+                        GameAttribute.refrence.discount[4] = int.Parse(discountProperties[4]);
                         disscountBanner.SetActive(true);
                         GameAttribute.refrence.startDate = System.DateTime.Now;
                         GameAttribute.refrence.endDate = System.DateTime.Parse(notification.GetField("EndDate").ToString().Replace("\"", string.Empty));
@@ -302,9 +302,8 @@ public class DBLoad : MonoBehaviour
 
     public void NotificationAction()
     {
-        JSONObject jsonObject = null;
         string addAddress = string.Empty;
-        jsonObject = new JSONObject(ServicesManager.refrence.responseText);
+        JSONObject jsonObject = new JSONObject(ServicesManager.refrence.responseText);
         foreach (var item in jsonObject.list)
         {
             addAddress = item.GetField("Text").ToString();
@@ -374,7 +373,6 @@ public class DBLoad : MonoBehaviour
 
     public void InstallOtherApps(string packageAddress)
     {
-        string installAddress = packageAddress;
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
 
         //Create an instance of the Intent class  
@@ -391,7 +389,7 @@ public class DBLoad : MonoBehaviour
         //Call Variable "parse" to parse our   
         //url string address to uri  
         intentObject.Call<AndroidJavaObject>(
-         "setData", uriClass.CallStatic<AndroidJavaObject>("parse", installAddress)
+         "setData", uriClass.CallStatic<AndroidJavaObject>("parse", packageAddress)
         );
         intentObject.Call<AndroidJavaObject>(
             "setPackage", "com.farsitel.bazaar");

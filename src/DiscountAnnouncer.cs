@@ -23,7 +23,7 @@ public class DiscountAnnouncer : MonoBehaviour
     public void SetDiscountDate()
     {
         System.TimeSpan diffDates = GameAttribute.refrence.endDate - GameAttribute.refrence.startDate;
-        timer = float.Parse(diffDates.TotalSeconds.ToString());
+        timer = (float)diffDates.TotalSeconds;
     }
 
     public void ChangeDiscountTimer(Text banner)

@@ -165,7 +165,7 @@ public class Hints : MonoBehaviour
                 string tmpHint = Regex.Replace(tmp[i], @"____", string.Empty);        //remove the joine 
                 // This removes every occurrence of the index digits, not only the leading one. If
                 // index 1 is stored with letters "a1", the restored hint is "a".
-                usedHints[i] = Regex.Replace(tmpHint, @"" + i + "" + string.Empty, string.Empty); //remove character index
+                usedHints[i] = Regex.Replace(tmpHint, i.ToString(), string.Empty); //remove character index
                 // The next letter hint continues after the restored letters.
                 answerIndex[i] = usedHints[i].Length;   //mark where the hint left
             }
@@ -222,9 +222,6 @@ public class Hints : MonoBehaviour
                                 // The copy is sized to fill its slot exactly.
                                 letterInstance.GetComponent<RectTransform>().sizeDelta = WordController.refrence.answerPlace[k].GetChild(j).GetComponent<RectTransform>().sizeDelta;
                             }
-                            else
-                            {
-                            }
                         }
                     }
                 }
@@ -253,9 +250,6 @@ public class Hints : MonoBehaviour
             letterInstance.transform.localScale = Vector3.one;
             letterInstance.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
             letterInstance.GetComponent<RectTransform>().sizeDelta = WordController.refrence.answerPlace[hintCounter].GetChild(hintIndex).GetComponent<RectTransform>().sizeDelta;
-        }
-        else
-        {
         }
         // A letter hint costs 120 coins. The charge happens even when no matching alphabet letter
         // was found.
@@ -306,12 +300,7 @@ public class Hints : MonoBehaviour
                             FindLetter();
                             return;
                         }
-                        else
-                        {
 
-                        }
-
-                        letterToShow = null;
                         hintIndex = answerIndex[hintCounter];
                         letterToShow = answers[hintCounter].Substring(answerIndex[hintCounter], 1);
                         usedHints[hintCounter] = usedHints[hintCounter] + letterToShow;
@@ -387,9 +376,6 @@ public class Hints : MonoBehaviour
                             FindWord();
                             return;
                         }
-                        else
-                        {
-                        }
                         // No letter hint was used on this answer, so it is filled from slot 0.
                         hintIndex = 0;
                         for (int i = 0; i < answerLenght[wordCounter]; i++)
@@ -414,9 +400,6 @@ public class Hints : MonoBehaviour
                             wordCounter++;
                             FindWord();
                             return;
-                        }
-                        else
-                        {
                         }
                         if (answerIndex[wordCounter] < answerLenght[wordCounter])
                         {
@@ -474,9 +457,6 @@ public class Hints : MonoBehaviour
             letterInstance.transform.localScale = Vector3.one;
             letterInstance.GetComponent<RectTransform>().anchoredPosition = new Vector2(0, 0);
             letterInstance.GetComponent<RectTransform>().sizeDelta = WordController.refrence.answerPlace[wordCounter].GetChild(hintIndex).GetComponent<RectTransform>().sizeDelta;
-        }
-        else
-        {
         }
         // Hints are saved after every single letter, so a restart mid-word keeps the letters
         // already placed.

@@ -106,7 +106,7 @@ public class LeaderBoard : MonoBehaviour
         {
             foreach (JSONObject player in players.list)
             {
-                GameObject t = Instantiate(placeTemplate); ;
+                GameObject t = Instantiate(placeTemplate);
                 t.transform.SetParent(leaderBoardParent);
                 t.transform.localScale = Vector3.one;
                 UserInLeaderBoard user = t.GetComponent<UserInLeaderBoard>();
@@ -130,7 +130,7 @@ public class LeaderBoard : MonoBehaviour
         {
             foreach (JSONObject player in players.list)
             {
-                GameObject t = Instantiate(placeTemplate); ;
+                GameObject t = Instantiate(placeTemplate);
                 t.transform.SetParent(leaderBoardParent);
                 t.transform.localScale = Vector3.one;
                 UserInLeaderBoard user = t.GetComponent<UserInLeaderBoard>();
@@ -154,7 +154,7 @@ public class LeaderBoard : MonoBehaviour
         {
             foreach (JSONObject player in players.list)
             {
-                GameObject t = Instantiate(placeTemplate); ;
+                GameObject t = Instantiate(placeTemplate);
                 t.transform.SetParent(leaderBoardParent);
                 t.transform.localScale = Vector3.one;
                 UserInLeaderBoard user = t.GetComponent<UserInLeaderBoard>();

@@ -189,8 +189,8 @@ public class LevelManager : MonoBehaviour
                     level.GetComponent<UnityEngine.UI.Image>().fillAmount = 0;
                     level.GetComponent<SpriteRenderer>().enabled = false;
 
-                    lastLevelSignPos = levelConteiner.transform.GetChild(i).transform.GetChild(0).transform;
-                    lastLevel = levelConteiner.transform.GetChild(i).transform;
+                    lastLevelSignPos = levelConteiner.transform.GetChild(i).GetChild(0);
+                    lastLevel = levelConteiner.transform.GetChild(i);
                     lastLevelSign.transform.position = lastLevelSignPos.position;
                     // The sign sits 10 units above the level's first child.
                     lastLevelSign.transform.position = new Vector3(lastLevelSign.transform.position.x, lastLevelSign.transform.position.y + 10, lastLevelSign.transform.position.z);
@@ -200,10 +200,6 @@ public class LevelManager : MonoBehaviour
                     if(ParticleManager.refrence.currentLevel_P != null)
                     {
                         ParticleManager.refrence.DestroyEffect(ParticleManager.refrence.currentLevel_P, 0);
-                    }
-                    else
-                    {
-
                     }
                 }
                 else
@@ -312,7 +308,6 @@ public class LevelManager : MonoBehaviour
             currentPos.position = Vector3.SmoothDamp(currentPos.position, nextPos, ref velocity, smoothTime);
             yield return new WaitForSeconds(0);
         }
-        timer = 0;
     }
 
     /// <summary>

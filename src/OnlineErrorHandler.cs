@@ -22,7 +22,7 @@ public class OnlineErrorHandler : MonoBehaviour
     }
 
     public LevelManager levelManager;
-    public services service = new services();
+    public services service = services.connectionTest;
     public string email;
     public string userName;
     public string coin;

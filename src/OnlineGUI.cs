@@ -46,8 +46,8 @@ public class OnlineGUI : MonoBehaviour
             yield return null;
         }
         // Quote marks are stripped from the stored user name before display.
-        profile.GetComponentInChildren<Text>().text = Fa.faConvert(PlayerPrefs.GetString("UserName").Replace("\"","")) + "";
-        rank.GetComponentInChildren<Text>().text = Fa.faConvert(PlayerPrefs.GetString("Score", "0")) + "";
+        profile.GetComponentInChildren<Text>().text = Fa.faConvert(PlayerPrefs.GetString("UserName").Replace("\"",""));
+        rank.GetComponentInChildren<Text>().text = Fa.faConvert(PlayerPrefs.GetString("Score", "0"));
         // Set only after all three calls finish, so other scripts can wait on it.
         guiInitated = true;
     }

@@ -28,7 +28,7 @@ public class PackReward : MonoBehaviour
         tmp_Chest = Instantiate(rewardChest, chestposition, Quaternion.identity);
         tmp_Chest.transform.SetParent(GameObject.Find("Panel").transform);
         tmp_LockScreenBox = Instantiate(blackBox, chestposition, Quaternion.identity);
-        tmp_LockScreenBox.transform.SetParent(tmp_Chest.transform.GetChild(0).transform);
+        tmp_LockScreenBox.transform.SetParent(tmp_Chest.transform.GetChild(0));
         tmp_LockScreenBox.SetActive(true);
         rewardAmount = tmp_Chest.transform.GetChild(1).GetComponentInChildren<TextMesh>();
         rewardAmount.text = "+ " + rewardCoins;

@@ -52,7 +52,7 @@ public class ServiceManagerMulti : MonoBehaviour {
 
         signalrConnection = connection;
 
-        connection.AuthenticationProvider = new BestHTTP.SignalR.Authentication.HeaderAuthenticator(user.Data.Token);
+        connection.AuthenticationProvider = new HeaderAuthenticator(user.Data.Token);
 
         connection.Open();
 
@@ -110,7 +110,7 @@ public class ServiceManagerMulti : MonoBehaviour {
     public void RequestRankedMatch()
     {
 
-        signalrConnection["MyHub"].Call("Send", "req,game,-");
+        signalrConnection[hub].Call("Send", "req,game,-");
 
     }
 
@@ -120,9 +120,6 @@ public class ServiceManagerMulti : MonoBehaviour {
         responseText = string.Empty;
         responseIsDone = false;
         loadingScreen.SetActive(true);
-
-        WWWForm form = new WWWForm();
-        form.AddField("Fake", "Fake");
 
         WWW www = new WWW(serviceURL);
         yield return www;
@@ -154,7 +151,6 @@ public class ServiceManagerMulti : MonoBehaviour {
         WWWForm form = new WWWForm();
 
         Dictionary<string, string> headers = form.headers;
-        headers = form.headers;
         headers["Content-Type"] = "application/x-www-form-urlencoded";
 
         byte[] rawData = System.Text.Encoding.UTF8.GetBytes(parametersToPost);

@@ -68,9 +68,6 @@ public class ServicesManager : MonoBehaviour
         responseIsDone = false;
         loadingScreen.SetActive(true);
 
-        WWWForm form = new WWWForm();
-        form.AddField("Fake", "Fake");
-        
         WWW www = new WWW(serviceURL);
         yield return www;
 
@@ -111,10 +108,9 @@ public class ServicesManager : MonoBehaviour
 
         WWWForm form = new WWWForm();
 
-        Dictionary<string, string> headers = form.headers;
         // The body is sent raw with the form's default headers; callers prefix the payload with
         // "=".
-        headers = form.headers;
+        Dictionary<string, string> headers = form.headers;
         
         // Encode as UTF-8 to help with international language encoding such as Abkhaz and Kurdish
         byte[] rawData = System.Text.Encoding.UTF8.GetBytes(parametersToPost);
@@ -491,7 +487,6 @@ public class ServicesManager : MonoBehaviour
 
         WWWForm form = new WWWForm();
         Dictionary<string, string> headers = form.headers;
-        headers = form.headers;
         JSONObject parameters = new JSONObject(JSONObject.Type.OBJECT);
 
 
@@ -542,7 +537,6 @@ public class ServicesManager : MonoBehaviour
 
         WWWForm form = new WWWForm();
         Dictionary<string, string> headers = form.headers;
-        headers = form.headers;
         JSONObject parameters = new JSONObject(JSONObject.Type.OBJECT);
         
         parameters.AddField("DeviceID", SystemInfo.deviceUniqueIdentifier);
@@ -657,10 +651,6 @@ public class ServicesManager : MonoBehaviour
 
         OnlineErrorHandler.refrence.day = day;
         OnlineErrorHandler.refrence.devID = deviceID;
-
-        // The array allocated here is replaced on the next line by the caller's array.
-        OnlineErrorHandler.refrence.solvedTable = new string[solvedTable.Length];
-
 
         OnlineErrorHandler.refrence.solvedTable = solvedTable;
 

@@ -131,12 +131,12 @@ public class Tutorial_01 : MonoBehaviour
 			// pressing and reappears when released.
 			if (countre == 2 && PressedOrNo.refrence.pressed) 
 			{
-				tmp.gameObject.SetActive(false);
+				tmp.SetActive(false);
 			}
 
 			else
 			{
-				tmp.gameObject.SetActive(true);
+				tmp.SetActive(true);
 			}
 
 			if (WordController.refrence.solved) 
