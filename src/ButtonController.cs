@@ -11,7 +11,7 @@ public class ButtonController : MonoBehaviour, IPointerEnterHandler, IPointerDow
 	public Sprite selectedSprite;
 
 	public Image letterImage;
-	Image tmp;
+	Image tileImage;
 
 	public string letter;
 
@@ -19,7 +19,7 @@ public class ButtonController : MonoBehaviour, IPointerEnterHandler, IPointerDow
 
 	void Start () 
 	{
-		tmp = GetComponent<Image>();
+		tileImage = GetComponent<Image>();
 	}
 
 	void Update () 
@@ -28,8 +28,8 @@ public class ButtonController : MonoBehaviour, IPointerEnterHandler, IPointerDow
 		// the shared flag.
 		if (!PressedOrNo.refrence.pressed)
 		{
-			tmp.sprite = defaultSprite;
-			letterImage.sprite = tmp.sprite;
+			tileImage.sprite = defaultSprite;
+			letterImage.sprite = tileImage.sprite;
 			WordController.refrence.tempWord = string.Empty;
 			isPressed = false;
 		}
@@ -43,8 +43,8 @@ public class ButtonController : MonoBehaviour, IPointerEnterHandler, IPointerDow
 			// one drag.
 			if (!isPressed)
 			{
-				tmp.sprite = selectedSprite;
-				letterImage.sprite = tmp.sprite;
+				tileImage.sprite = selectedSprite;
+				letterImage.sprite = tileImage.sprite;
 				WordController.refrence.tempWord += letter;
 				WordController.refrence.answerLetters.Add(transform);
 				WordController.refrence.CheckForCorrectAnswer();
@@ -59,8 +59,8 @@ public class ButtonController : MonoBehaviour, IPointerEnterHandler, IPointerDow
 		// Set before appending so other tiles entered next accept their letters.
 		PressedOrNo.refrence.pressed = true;
 
-		tmp.sprite = selectedSprite;
-		letterImage.sprite = tmp.sprite;
+		tileImage.sprite = selectedSprite;
+		letterImage.sprite = tileImage.sprite;
 		WordController.refrence.tempWord += letter;
 		WordController.refrence.answerLetters.Add(transform);
 		WordController.refrence.CheckForCorrectAnswer();
@@ -76,8 +76,8 @@ public class ButtonController : MonoBehaviour, IPointerEnterHandler, IPointerDow
 	{
 		// Only this tile is reset here; the others reset through Update once the shared flag is
 		// false.
-		tmp.sprite = defaultSprite;
-		letterImage.sprite = tmp.sprite;
+		tileImage.sprite = defaultSprite;
+		letterImage.sprite = tileImage.sprite;
 		PressedOrNo.refrence.pressed = false;
 		isPressed = false;
 

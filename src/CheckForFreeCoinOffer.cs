@@ -23,21 +23,21 @@ public class CheckForFreeCoinOffer : MonoBehaviour {
 	{
 		// "FCOS" holds claimed offer names as one string; matching uses Contains, so any name
 		// appearing inside another also matches.
-		string width = PlayerPrefs.GetString("FCOS", string.Empty);
+		string claimedOffers = PlayerPrefs.GetString("FCOS", string.Empty);
 
-		if (width != string.Empty)
+		if (claimedOffers != string.Empty)
 		{
-			if (width.Contains("Telegram"))
+			if (claimedOffers.Contains("Telegram"))
 				telegramCoinSign.SetActive(false);
-			if (width.Contains("Vote"))
+			if (claimedOffers.Contains("Vote"))
 				voteBottun.SetActive(false);
-			if (width.Contains("Email"))
+			if (claimedOffers.Contains("Email"))
 				emailBottun.SetActive(false);
-			if (width.Contains("Share"))
+			if (claimedOffers.Contains("Share"))
 				telegramShareCoinSign.SetActive(false);
-			if (width.Contains("Instagram"))
+			if (claimedOffers.Contains("Instagram"))
 				InstagramCoinSign.SetActive(false);
-			if (width.Contains("Amirza"))
+			if (claimedOffers.Contains("Amirza"))
 				amirzaButton.SetActive(false);
 		}
 

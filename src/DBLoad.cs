@@ -19,8 +19,8 @@ public class DBLoad : MonoBehaviour
     private void Start()
     {
         advertisementComponent.rewardComponent = this.gameObject;
-        int notifications = PlayerPrefs.GetInt("NL", 1);
-        PlayerPrefs.SetInt("NL", notifications);
+        int nextLevel = PlayerPrefs.GetInt("NL", 1);
+        PlayerPrefs.SetInt("NL", nextLevel);
         StartCoroutine("CheckForGift");
     }
 
@@ -220,8 +220,8 @@ public class DBLoad : MonoBehaviour
         }
         if (ServicesManager.refrence.responseText.Length > 20)
         {
-            JSONObject notificationig = new JSONObject(ServicesManager.refrence.responseText);
-            foreach (JSONObject notif in notificationig.list)
+            JSONObject pictureNotes = new JSONObject(ServicesManager.refrence.responseText);
+            foreach (JSONObject notif in pictureNotes.list)
             {
                 imageUrl = ServicesManager.refrence.pictureLocationURL + notif.GetField("ImgUrl").ToString().Replace("\"", string.Empty);
                 notificationId = notif.GetField("ID").ToString().Replace("\"", string.Empty);
@@ -302,13 +302,13 @@ public class DBLoad : MonoBehaviour
 
     public void NotificationAction()
     {
-        string addAddress = string.Empty;
+        string link = string.Empty;
         JSONObject jsonObject = new JSONObject(ServicesManager.refrence.responseText);
         foreach (var item in jsonObject.list)
         {
-            addAddress = item.GetField("Text").ToString();
+            link = item.GetField("Text").ToString();
         }
-        string[] address = addAddress.Replace("\"", string.Empty).Split(',');
+        string[] address = link.Replace("\"", string.Empty).Split(',');
         string installAddress = address[0];
 
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
@@ -481,14 +481,14 @@ public class DBLoad : MonoBehaviour
     public void intentMessageTelegram()
     {
         string textToShare = "سلام\n اگه یه سرگرمی جالب و شیرین میخوای من باقلوا رو پیشنهاد میکنم\n باقلوا رو میتونی از طریق کافه بازار و از لینک زیر دانلود کنی و کلی لذت ببری\n علاوه بر سرگرمی، به صورت علمی مهارت\u200Cهای ذهنی شما را در طولانی مدت ارتقاء میده\n https://cafebazaar.ir/app/com.NorlaFen.Belmero/?l=fa\n ";
-        string defaultSMSApp = "org.telegram.messenger";
+        string telegramPackage = "org.telegram.messenger";
 
         AndroidJavaClass intentClass = new AndroidJavaClass("android.content.Intent");
         AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
         AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
 
         intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
-        intentObject.Call<AndroidJavaObject>("setPackage", defaultSMSApp);
+        intentObject.Call<AndroidJavaObject>("setPackage", telegramPackage);
         intentObject.Call<AndroidJavaObject>("setType", "text/plain");
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_SUBJECT"), "SUBJECT");
         intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_TEXT"), textToShare);

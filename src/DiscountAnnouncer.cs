@@ -32,10 +32,10 @@ public class DiscountAnnouncer : MonoBehaviour
         int setHour = Mathf.FloorToInt(setMinute / 60f);
         int setSecond = Mathf.FloorToInt(timer - setMinute * 60);
 
-        string temp = "  " + string.Format("{0:0}:{1:00}", setHour, setMinute % 60);
+        string hoursAndMinutes = "  " + string.Format("{0:0}:{1:00}", setHour, setMinute % 60);
         if (banner != null)
         {
-            banner.text = Fa.faConvert(temp + ":" + setSecond + "مهلت تا پایان تخفیف");
+            banner.text = Fa.faConvert(hoursAndMinutes + ":" + setSecond + "مهلت تا پایان تخفیف");
         }
 
         if (!timerStarted)

@@ -158,14 +158,14 @@ public class Hints : MonoBehaviour
         if (puzzelName.Equals(PuzzelContainer.refrence.puzzelInstance.name))
         {
             string letters = PlayerPrefs.GetString("Letter", string.Empty);
-            string[] tmp = Regex.Split(letters, "----");
+            string[] savedHints = Regex.Split(letters, "----");
             // The last item after the final "----" is always empty, so it is skipped.
-            for (int i = 0; i < (tmp.Length - 1); i++)
+            for (int i = 0; i < (savedHints.Length - 1); i++)
             {
-                string tmpHint = Regex.Replace(tmp[i], @"____", string.Empty);        //remove the joine 
+                string answerHint = Regex.Replace(savedHints[i], @"____", string.Empty);        //remove the joine 
                 // This removes every occurrence of the index digits, not only the leading one. If
                 // index 1 is stored with letters "a1", the restored hint is "a".
-                usedHints[i] = Regex.Replace(tmpHint, i.ToString(), string.Empty); //remove character index
+                usedHints[i] = Regex.Replace(answerHint, i.ToString(), string.Empty); //remove character index
                 // The next letter hint continues after the restored letters.
                 answerIndex[i] = usedHints[i].Length;   //mark where the hint left
             }

@@ -53,10 +53,10 @@ public class LeaderBoard : MonoBehaviour
     private IEnumerator SendScoreAndGetLeaderBoard()
     {
         //send solved levels to server and get back updated data
-        string tmp = PlayerPrefs.GetString("TSOL", string.Empty);
+        string solvedTables = PlayerPrefs.GetString("TSOL", string.Empty);
         // Each character of TSOL is sent as its own solved-level entry, so only single-character
         // level ids survive.
-        char[] solvedNumbers = tmp.ToCharArray();
+        char[] solvedNumbers = solvedTables.ToCharArray();
         string[] solvedLevel = new string[solvedNumbers.Length];
         for (int i = 0; i < solvedNumbers.Length; i++)
         {
@@ -106,10 +106,10 @@ public class LeaderBoard : MonoBehaviour
         {
             foreach (JSONObject player in players.list)
             {
-                GameObject t = Instantiate(placeTemplate);
-                t.transform.SetParent(leaderBoardParent);
-                t.transform.localScale = Vector3.one;
-                UserInLeaderBoard user = t.GetComponent<UserInLeaderBoard>();
+                GameObject row = Instantiate(placeTemplate);
+                row.transform.SetParent(leaderBoardParent);
+                row.transform.localScale = Vector3.one;
+                UserInLeaderBoard user = row.GetComponent<UserInLeaderBoard>();
                 user.SetUserName(player.GetField("Name").ToString());
                 string myRank = player.GetField("Rank").ToString();
                 user.SetUserRank(myRank);
@@ -130,10 +130,10 @@ public class LeaderBoard : MonoBehaviour
         {
             foreach (JSONObject player in players.list)
             {
-                GameObject t = Instantiate(placeTemplate);
-                t.transform.SetParent(leaderBoardParent);
-                t.transform.localScale = Vector3.one;
-                UserInLeaderBoard user = t.GetComponent<UserInLeaderBoard>();
+                GameObject row = Instantiate(placeTemplate);
+                row.transform.SetParent(leaderBoardParent);
+                row.transform.localScale = Vector3.one;
+                UserInLeaderBoard user = row.GetComponent<UserInLeaderBoard>();
                 user.SetUserName(player.GetField("Name").ToString());
                 string myRank = player.GetField("Rank").ToString();
                 user.SetUserRank(myRank);
@@ -154,10 +154,10 @@ public class LeaderBoard : MonoBehaviour
         {
             foreach (JSONObject player in players.list)
             {
-                GameObject t = Instantiate(placeTemplate);
-                t.transform.SetParent(leaderBoardParent);
-                t.transform.localScale = Vector3.one;
-                UserInLeaderBoard user = t.GetComponent<UserInLeaderBoard>();
+                GameObject row = Instantiate(placeTemplate);
+                row.transform.SetParent(leaderBoardParent);
+                row.transform.localScale = Vector3.one;
+                UserInLeaderBoard user = row.GetComponent<UserInLeaderBoard>();
                 user.SetUserName(player.GetField("Name").ToString());
                 string myRank = player.GetField("Rank").ToString();
                 user.SetUserRank(myRank);

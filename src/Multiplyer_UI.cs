@@ -29,14 +29,14 @@ public class Multiplyer_UI : MonoBehaviour
 			for (int i=0; i<services.user.Data.Friends.Count; i++) {
 				// Only approved friendships appear here; pending ones go to the two request lists.
 				if (services.user.Data.Friends [i].Approved == true) {
-					GameObject _tmp = Instantiate (friendRowTmp);
-					_tmp.transform.SetParent (friendRowTmp.transform.parent);
-					_tmp.transform.localScale = Vector3.one;
-					_tmp.SetActive (true);
+					GameObject row = Instantiate (friendRowTmp);
+					row.transform.SetParent (friendRowTmp.transform.parent);
+					row.transform.localScale = Vector3.one;
+					row.SetActive (true);
 					// Icon indexes friendsIcon directly; an Icon outside the array throws and
 					// stops the rest of the list.
-					_tmp.transform.GetChild (0).GetComponent<Image> ().sprite = friendsIcon [services.user.Data.Friends [i].Icon];
-					_tmp.GetComponentInChildren<Text> ().text = services.user.Data.Friends [i].Name;
+					row.transform.GetChild (0).GetComponent<Image> ().sprite = friendsIcon [services.user.Data.Friends [i].Icon];
+					row.GetComponentInChildren<Text> ().text = services.user.Data.Friends [i].Name;
 				}
 			}
 		}
@@ -55,12 +55,12 @@ public class Multiplyer_UI : MonoBehaviour
 		if ((services.user.Data.Friends != null) && (frienRequestRowTmp.transform.parent.childCount == 1)) {
 			for (int i=0; i<services.user.Data.Friends.Count; i++) {
 				if ((services.user.Data.Friends [i].Applicator == false) && (services.user.Data.Friends [i].Approved == false)) {
-					GameObject _tmp = Instantiate (frienRequestRowTmp);
-					_tmp.transform.SetParent (frienRequestRowTmp.transform.parent);
-					_tmp.transform.localScale = Vector3.one;
-					_tmp.SetActive (true);
-					_tmp.transform.GetChild (0).GetComponent<Image> ().sprite = friendsIcon [services.user.Data.Friends [i].Icon];
-					_tmp.GetComponentInChildren<Text> ().text = services.user.Data.Friends [i].Name;
+					GameObject row = Instantiate (frienRequestRowTmp);
+					row.transform.SetParent (frienRequestRowTmp.transform.parent);
+					row.transform.localScale = Vector3.one;
+					row.SetActive (true);
+					row.transform.GetChild (0).GetComponent<Image> ().sprite = friendsIcon [services.user.Data.Friends [i].Icon];
+					row.GetComponentInChildren<Text> ().text = services.user.Data.Friends [i].Name;
 				}
 			}
 		}
@@ -78,12 +78,12 @@ public class Multiplyer_UI : MonoBehaviour
 		if ((services.user.Data.Friends != null) && (sentFriendRequestRowTmp.transform.parent.childCount == 1)) {
 			for (int i=0; i<services.user.Data.Friends.Count; i++) {
 				if ((services.user.Data.Friends [i].Applicator == true) && (services.user.Data.Friends [i].Approved == false)) {
-					GameObject _tmp = Instantiate (sentFriendRequestRowTmp);
-					_tmp.transform.SetParent (sentFriendRequestRowTmp.transform.parent);
-					_tmp.transform.localScale = Vector3.one;
-					_tmp.SetActive (true);
-					_tmp.transform.GetChild (0).GetComponent<Image> ().sprite = friendsIcon [services.user.Data.Friends [i].Icon];
-					_tmp.GetComponentInChildren<Text> ().text = services.user.Data.Friends [i].Name;
+					GameObject row = Instantiate (sentFriendRequestRowTmp);
+					row.transform.SetParent (sentFriendRequestRowTmp.transform.parent);
+					row.transform.localScale = Vector3.one;
+					row.SetActive (true);
+					row.transform.GetChild (0).GetComponent<Image> ().sprite = friendsIcon [services.user.Data.Friends [i].Icon];
+					row.GetComponentInChildren<Text> ().text = services.user.Data.Friends [i].Name;
 				}
 			}
 		}
@@ -139,23 +139,23 @@ public class Multiplyer_UI : MonoBehaviour
 		// hidden template.
 		if ((services.openTabels.Count > 0) && (openedTableRow.transform.parent.childCount == 1)) {
 			for (int i=0; i<services.openTabels.Count; i++) {
-				GameObject _tmp = Instantiate (openedTableRow);
-				_tmp.transform.SetParent (openedTableRow.transform.parent);
-				_tmp.transform.localScale = Vector3.one;
-				_tmp.SetActive (true);
+				GameObject row = Instantiate (openedTableRow);
+				row.transform.SetParent (openedTableRow.transform.parent);
+				row.transform.localScale = Vector3.one;
+				row.SetActive (true);
 				// Shows the other player: if the user sits as Gamer1 the row shows Gamer2,
 				// otherwise Gamer1.
 				if (services.openTabels [i].Game.Gamer1.UserName == services.user.Data.UserName) {
-					_tmp.transform.GetChild (0).GetComponent<Image> ().sprite = friendsIcon [services.openTabels [i].Game.Gamer2.Icon];
-					_tmp.GetComponentInChildren<Text> ().text = services.openTabels [i].Game.Gamer2.UserName;
+					row.transform.GetChild (0).GetComponent<Image> ().sprite = friendsIcon [services.openTabels [i].Game.Gamer2.Icon];
+					row.GetComponentInChildren<Text> ().text = services.openTabels [i].Game.Gamer2.UserName;
 				} else {
-					_tmp.transform.GetChild (0).GetComponent<Image> ().sprite = friendsIcon [services.openTabels [i].Game.Gamer1.Icon];
-					_tmp.GetComponentInChildren<Text> ().text = services.openTabels [i].Game.Gamer1.UserName;
+					row.transform.GetChild (0).GetComponent<Image> ().sprite = friendsIcon [services.openTabels [i].Game.Gamer1.Icon];
+					row.GetComponentInChildren<Text> ().text = services.openTabels [i].Game.Gamer1.UserName;
 				}
 				// The row keeps the index into openTabels, so that list must not be reordered
 				// while these rows exist.
-				_tmp.GetComponent<SetupMultiplyerLevel> ().tableIndex = i;
-				_tmp.GetComponent<SetupMultiplyerLevel> ().tableSolotion = services.openTabels [i].Table.TableData.JSONContent.Data.Solution;
+				row.GetComponent<SetupMultiplyerLevel> ().tableIndex = i;
+				row.GetComponent<SetupMultiplyerLevel> ().tableSolotion = services.openTabels [i].Table.TableData.JSONContent.Data.Solution;
 			}
 		}
 		frienRequestList.SetActive (false);

@@ -38,14 +38,14 @@ public class OlineScoreAndGift : MonoBehaviour
         onlineGUI.DoNotShowLeaderBoard();
         onlineGUI.DoNotShowProfile();
         onlineGUI.DoNotShowRank();
-        GameObject tmpBox = Instantiate(animatedGiftBox);
-        tmpBox.transform.Find("CoinIndicator").GetComponentInChildren<TextMesh>().text = GameAttribute.refrence.realCoins + "";
-        tmpBox.SetActive(true);
+        GameObject giftBox = Instantiate(animatedGiftBox);
+        giftBox.transform.Find("CoinIndicator").GetComponentInChildren<TextMesh>().text = GameAttribute.refrence.realCoins + "";
+        giftBox.SetActive(true);
         yield return new WaitForSeconds(3.0f);
-        tmpBox.transform.Find("CoinIndicator").GetComponentInChildren<TextMesh>().text = (GameAttribute.refrence.realCoins + 300) + "";
+        giftBox.transform.Find("CoinIndicator").GetComponentInChildren<TextMesh>().text = (GameAttribute.refrence.realCoins + 300) + "";
         GameAttribute.refrence.IncreaseCoins("300");
         yield return new WaitForSeconds(1.0f);
-        Destroy(tmpBox);
+        Destroy(giftBox);
         tutOnline.ShowFullSolvedAnim();
     }
 
@@ -63,8 +63,8 @@ public class OlineScoreAndGift : MonoBehaviour
     {
         // Each character of TSOL becomes one entry, so every solved table must be stored as a
         // single digit.
-        string tmp = PlayerPrefs.GetString("TSOL", "");
-        char[] solvedNumbers = tmp.ToCharArray();
+        string solvedTables = PlayerPrefs.GetString("TSOL", "");
+        char[] solvedNumbers = solvedTables.ToCharArray();
         string[] solvedLevel = new string[solvedNumbers.Length];
         for (int i = 0; i < solvedNumbers.Length; i++)
         {
@@ -77,8 +77,8 @@ public class OlineScoreAndGift : MonoBehaviour
 
     IEnumerator SaveScoreAndSolvedLevels()
     {
-        string tmp = PlayerPrefs.GetString("SOL", "");
-        char[] solvedNumbers = tmp.ToCharArray();
+        string solvedTables = PlayerPrefs.GetString("SOL", "");
+        char[] solvedNumbers = solvedTables.ToCharArray();
         string[] solvedLevel = new string[solvedNumbers.Length];
         for (int i = 0; i < solvedNumbers.Length; i++)
         {

@@ -27,8 +27,8 @@ public class OnlineGUI : MonoBehaviour
         {
             yield return null;
         }
-        string tmp = PlayerPrefs.GetString("TSOL", "");
-        char[] solvedNumbers = tmp.ToCharArray();
+        string solvedTables = PlayerPrefs.GetString("TSOL", "");
+        char[] solvedNumbers = solvedTables.ToCharArray();
         string[] solvedLevel = new string[solvedNumbers.Length];
         for (int i = 0; i < solvedNumbers.Length; i++)
         {

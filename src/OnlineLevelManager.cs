@@ -35,9 +35,9 @@ public class OnlineLevelManager : MonoBehaviour
             var data = new JSONObject(onlineTables);
             data.GetField("Data", (tables) =>
             {
-                foreach (var t in tables.list)
+                foreach (var table in tables.list)
                 {
-                    t.GetField("Data", (grid) =>
+                    table.GetField("Data", (grid) =>
                     {
                         // Grid and Solution come back quoted, so the quotes are stripped before
                         // int.Parse.

@@ -6,8 +6,8 @@ public class PackReward : MonoBehaviour
     public GameObject rewardChest;
     public Vector3 chestposition;
     public GameObject blackBox;
-    GameObject tmp_Chest;
-    GameObject tmp_LockScreenBox;
+    GameObject chest;
+    GameObject lockScreenBox;
     float timer = 0;
     private TextMesh rewardAmount;
     private TextMesh totalCoin;
@@ -25,17 +25,17 @@ public class PackReward : MonoBehaviour
         coinCounter = rewardCoins;
         lastBrainSize = lastBrain;
         nextBrainSize = nextBrain;
-        tmp_Chest = Instantiate(rewardChest, chestposition, Quaternion.identity);
-        tmp_Chest.transform.SetParent(GameObject.Find("Panel").transform);
-        tmp_LockScreenBox = Instantiate(blackBox, chestposition, Quaternion.identity);
-        tmp_LockScreenBox.transform.SetParent(tmp_Chest.transform.GetChild(0));
-        tmp_LockScreenBox.SetActive(true);
-        rewardAmount = tmp_Chest.transform.GetChild(1).GetComponentInChildren<TextMesh>();
+        chest = Instantiate(rewardChest, chestposition, Quaternion.identity);
+        chest.transform.SetParent(GameObject.Find("Panel").transform);
+        lockScreenBox = Instantiate(blackBox, chestposition, Quaternion.identity);
+        lockScreenBox.transform.SetParent(chest.transform.GetChild(0));
+        lockScreenBox.SetActive(true);
+        rewardAmount = chest.transform.GetChild(1).GetComponentInChildren<TextMesh>();
         rewardAmount.text = "+ " + rewardCoins;
-        totalCoin = tmp_Chest.transform.GetChild(2).GetComponentInChildren<TextMesh>();
+        totalCoin = chest.transform.GetChild(2).GetComponentInChildren<TextMesh>();
         // The total starts from the decrypted fakeCoins and must parse as an int in AddCoinText.
         totalCoin.text = EncDec.refrence.DecryptRJ256(GameAttribute.refrence.fakeCoins);
-        brainSize = tmp_Chest.transform.GetChild(1).GetChild(2).GetComponentInChildren<TextMesh>();
+        brainSize = chest.transform.GetChild(1).GetChild(2).GetComponentInChildren<TextMesh>();
         StartCoroutine("PlayRewardSound");
     }
 

@@ -64,9 +64,9 @@ public class SetupOnlineLevel : MonoBehaviour {
 
             data.GetField("Data",(JSONObject tables) => 
             {
-                foreach (JSONObject tabeData in tables.list)
+                foreach (JSONObject tableData in tables.list)
                 {
-                    tabeData.GetField("Data", (JSONObject grid) => 
+                    tableData.GetField("Data", (JSONObject grid) => 
                     {
                         // Several stored grids can share a size; the last one is kept, as
                         // OnlineLevelManager picks its template.
@@ -75,21 +75,21 @@ public class SetupOnlineLevel : MonoBehaviour {
                             contentLetter.Clear();
                             answerWord.Clear();
                             hintSentences.Clear();
-                            foreach (JSONObject Cells in grid.GetField("Cells").list)
+                            foreach (JSONObject cell in grid.GetField("Cells").list)
                             {
-                                contentLetter.Add(int.Parse(Cells.GetField("cell").ToString().Trim('"')));
+                                contentLetter.Add(int.Parse(cell.GetField("cell").ToString().Trim('"')));
                             }
 
                             //get answers
-                            foreach (JSONObject Words in grid.GetField("Words").list)
+                            foreach (JSONObject word in grid.GetField("Words").list)
                             {
-                                answerWord.Add(Words.GetField("word").ToString().Trim('"'));
+                                answerWord.Add(word.GetField("word").ToString().Trim('"'));
                             }
 
                             //get hints
-                            foreach (JSONObject Hints in grid.GetField("Hints").list)
+                            foreach (JSONObject hint in grid.GetField("Hints").list)
                             {
-                                hintSentences.Add(Hints.GetField("hint").ToString().Trim('"'));
+                                hintSentences.Add(hint.GetField("hint").ToString().Trim('"'));
                             }
                         }
                     }

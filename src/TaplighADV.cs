@@ -97,50 +97,50 @@ public class TaplighADV : MonoBehaviour
     /// </summary>
     void OnAdResult(AdResult result, string token)
     {
-        string string_ = "Ad Result : ";
+        string message = "Ad Result : ";
         switch (result)
         {
             case AdResult.BAD_TOKEN_USED:
-                string_ += "Bad Token Used";
+                message += "Bad Token Used";
                 AdvertisementError();
                 break;
             case AdResult.INTERNAL_ERROR:
-                string_ += "Internal Error";
+                message += "Internal Error";
                 AdvertisementError();
                 break;
             case AdResult.NO_AD_READY:
-                string_ += "No Ad Ready";
+                message += "No Ad Ready";
                 AdvertisementError();
                 break;
             case AdResult.NO_INTERNET_ACSSES:
-                string_ += "No Internet Access";
+                message += "No Internet Access";
                 AdvertisementError();
                 break;
             // No action here, since the reward waits for the close event that follows a full view.
             case AdResult.AD_VIEWED_COMPLETELY:
-                string_ += "Ad View Completelty";
+                message += "Ad View Completelty";
                 break;
             case AdResult.AD_CLICKED:
-                string_ += "Ad Clicked";
+                message += "Ad Clicked";
                 AdvertisementFinished();
                 break;
             case AdResult.AD_IMAGE_CLOSED:
-                string_ += "Ad Image Closed";
+                message += "Ad Image Closed";
                 AdvertisementFinished();
                 break;
             case AdResult.AD_VIDEO_CLOSED_AFTER_FULL_VIEW:
-                string_ += "Ad Closed After Full View";
+                message += "Ad Closed After Full View";
                 AdvertisementFinished();
                 break;
             case AdResult.AD_VIDEO_CLOSED_ON_VIEW:
-                string_ += "Ad Video Closed On View";
+                message += "Ad Video Closed On View";
                 AdvertisementNotFinished();
                 break;
             default:
                 break;
         }
-        Debug.Log(string_);
-        verifiedToken = string_;
+        Debug.Log(message);
+        verifiedToken = message;
     }
     /// <summary>
     /// Each outcome handler reloads an ad afterwards so the next ShowAd has one ready.
@@ -223,36 +223,36 @@ public class TaplighADV : MonoBehaviour
     /// </summary>
     void OnLoadError(string unit, LoadErrorStatus error)
     {
-        string string_ = "On Load Error : ";
+        string message = "On Load Error : ";
         switch (error)
         {
             case LoadErrorStatus.NO_INTERNET_ACCSSES:
-                string_ += "No Internet Access";
+                message += "No Internet Access";
                 break;
             case LoadErrorStatus.BAD_TOKEN_USED:
-                string_ += "Bad Token Used";
+                message += "Bad Token Used";
                 break;
             case LoadErrorStatus.AD_UNIT_DISABLED:
-                string_ += "Ad Unit Disabled";
+                message += "Ad Unit Disabled";
                 break;
             case LoadErrorStatus.AD_UNIT_NOT_FOUND:
-                string_ += "Ad Unit Not Found";
+                message += "Ad Unit Not Found";
                 break;
             case LoadErrorStatus.INTERNAL_ERROR:
-                string_ += "Internal Error";
+                message += "Internal Error";
                 break;
             case LoadErrorStatus.NO_AD_READY:
-                string_ += "No Ad Ready";
+                message += "No Ad Ready";
                 break;
             case LoadErrorStatus.AD_UNIT_NOT_READY:
-                string_ += "Ad Unit Not Ready";
+                message += "Ad Unit Not Ready";
                 break;
             default:
                 break;
         }
         Debug.Log("ON LOAD ERROR : THE UNIT IS : " + unit);
-        Debug.Log(string_);
-        verifiedToken = string_;
+        Debug.Log(message);
+        verifiedToken = message;
 
     }
 

@@ -23,7 +23,7 @@ public class Tutorial_01 : MonoBehaviour
 	public GameObject settingWindow;
 
 	public Transform canvasTransform;
-	private GameObject tmp;
+	private GameObject currentAnimation;
 	private Animator anim;
 	/// <summary>
 	/// Steps through the dialog: 0 shows the second line, 1 hands control to the player; NextStep
@@ -54,9 +54,9 @@ public class Tutorial_01 : MonoBehaviour
 		dialogBox.SetActive (true);
 		nextButton.SetActive (true);
 		settingWindow.SetActive (false);
-		// The guide animation is kept in tmp so the next step can destroy it.
-		tmp = Instantiate (tutorialAnimation_01, hakimPosition, Quaternion.identity);
-		anim = tmp.GetComponent<Animator> ();
+		// The guide animation is kept in currentAnimation so the next step can destroy it.
+		currentAnimation = Instantiate (tutorialAnimation_01, hakimPosition, Quaternion.identity);
+		anim = currentAnimation.GetComponent<Animator> ();
 		anim.SetBool("Talk",true);
         Dialog.text = Fa.faConvert("به نام خداوند جان آفرین \nحکیم سخن در زبان آفرین \nدرود عزیزان \nبه دنیای شیرین باقلوا خوش آمدید \n من حکیم کلمات هستم \n\n\n\n");
         // Stops the talking animation after one second so the mouth does not move for the whole
@@ -75,16 +75,16 @@ public class Tutorial_01 : MonoBehaviour
 
         if (countre == 1)
         {
-            Destroy(tmp);
+            Destroy(currentAnimation);
             blackBox.SetActive(false);
             dialogBox.SetActive(false);
             settingWindow.SetActive(true);
             // Spawned under the canvas and centred there, since its prefab position is ignored
             // after parenting.
-            tmp = Instantiate(tutorialAnimation_02, tutorialAnimation_02.transform.position, Quaternion.identity);
-            tmp.transform.SetParent(canvasTransform);
-            tmp.transform.position = Vector3.zero;
-            tmp.transform.localPosition = Vector3.zero;
+            currentAnimation = Instantiate(tutorialAnimation_02, tutorialAnimation_02.transform.position, Quaternion.identity);
+            currentAnimation.transform.SetParent(canvasTransform);
+            currentAnimation.transform.position = Vector3.zero;
+            currentAnimation.transform.localPosition = Vector3.zero;
             nextButton.SetActive(false);
             // From here Update watches input and the word state each frame.
             lookForFinger = true;
@@ -108,11 +108,11 @@ public class Tutorial_01 : MonoBehaviour
 	private IEnumerator FinishAnim()
 	{
 		blackBox.SetActive (true);
-		Destroy (tmp);
+		Destroy (currentAnimation);
 		isFinished = true;
 
 		yield return new WaitForSeconds (3.75f);
-		tmp = Instantiate (tutorialAnimation_03, tutorialAnimation_03.transform.position, Quaternion.identity);
+		currentAnimation = Instantiate (tutorialAnimation_03, tutorialAnimation_03.transform.position, Quaternion.identity);
 		settingWindow.SetActive (false);
 		finished_Button.SetActive (true);
 		
@@ -131,12 +131,12 @@ public class Tutorial_01 : MonoBehaviour
 			// pressing and reappears when released.
 			if (countre == 2 && PressedOrNo.refrence.pressed) 
 			{
-				tmp.SetActive(false);
+				currentAnimation.SetActive(false);
 			}
 
 			else
 			{
-				tmp.SetActive(true);
+				currentAnimation.SetActive(true);
 			}
 
 			if (WordController.refrence.solved) 
@@ -152,7 +152,7 @@ public class Tutorial_01 : MonoBehaviour
 		// status 1 so the hint tutorial can run.
 		if (isFinished && GameAttribute.refrence.levelStatus == 0) 
 		 {
-			Destroy (tmp);
+			Destroy (currentAnimation);
 			isFinished = false;
 			finished_Button.SetActive (false);
 			settingWindow.SetActive(true);

@@ -31,7 +31,7 @@ public class Tutorial_02 : MonoBehaviour {
 
 	public GameObject close_Hint_02_Button;
 
-	private GameObject tmp;
+	private GameObject currentAnimation;
 	private Animator anim;
 	private int countre;
 
@@ -53,8 +53,8 @@ public class Tutorial_02 : MonoBehaviour {
 		dialogBox.SetActive (true);
 		settingWindow.SetActive (false);
 		nextButton.SetActive (true);
-		tmp = Instantiate (hakim_Animation, hakimPosition, Quaternion.identity);
-		anim = tmp.GetComponent<Animator> ();
+		currentAnimation = Instantiate (hakim_Animation, hakimPosition, Quaternion.identity);
+		anim = currentAnimation.GetComponent<Animator> ();
 		anim.SetBool("Talk",true);
         Dialog.text = Fa.faConvert("اگر در این بازی نیازمند یاری بودی \nمیتوانی از دکمه های پایین صفحه \nاستفاده کنی \n\n\n\n\n\n");
 		StartCoroutine ("ChangeAnimationState");
@@ -76,8 +76,8 @@ public class Tutorial_02 : MonoBehaviour {
 	private IEnumerator DelaySpawn(float delayTime)
 	{
 		yield return new WaitForSeconds (delayTime);
-		tmp = Instantiate (hakim_Animation, hakimPosition, Quaternion.identity);
-		anim = tmp.GetComponent<Animator> ();
+		currentAnimation = Instantiate (hakim_Animation, hakimPosition, Quaternion.identity);
+		anim = currentAnimation.GetComponent<Animator> ();
 		blackBox.GetComponentInChildren<Image> ().fillAmount = 1;
 		dialogBox.SetActive (true);
 		nextButton.SetActive (true);
@@ -99,9 +99,9 @@ public class Tutorial_02 : MonoBehaviour {
 		
 		if (countre == 1) 
 		{
-			Destroy(tmp);
-			tmp = Instantiate (finger_Animation, finger_01_pos, Quaternion.identity);
-			tmp.GetComponent<Animator>().CrossFade("Down",0);
+			Destroy(currentAnimation);
+			currentAnimation = Instantiate (finger_Animation, finger_01_pos, Quaternion.identity);
+			currentAnimation.GetComponent<Animator>().CrossFade("Down",0);
 			dialogBox.SetActive (false);
 			nextButton.SetActive (false);
 			hint_01.SetActive (true);
@@ -112,7 +112,7 @@ public class Tutorial_02 : MonoBehaviour {
 		
 		if (countre == 2) 
 		{
-			Destroy(tmp);
+			Destroy(currentAnimation);
 			// The guide is brought back after 1.5 seconds, while the dark overlay starts empty so
 			// it can fill in.
 			StartCoroutine("DelaySpawn",1.5f);
@@ -131,9 +131,9 @@ public class Tutorial_02 : MonoBehaviour {
 		
 		if (countre == 4) 
 		{
-			Destroy(tmp);
-			tmp = Instantiate (finger_Animation, finger_02_pos, Quaternion.identity);
-			tmp.GetComponent<Animator>().CrossFade("Down",0);
+			Destroy(currentAnimation);
+			currentAnimation = Instantiate (finger_Animation, finger_02_pos, Quaternion.identity);
+			currentAnimation.GetComponent<Animator>().CrossFade("Down",0);
 			dialogBox.SetActive (false);
 			nextButton.SetActive (false);
 			hint_01.SetActive (false);
@@ -145,20 +145,20 @@ public class Tutorial_02 : MonoBehaviour {
 		
 		if (countre == 5) 
 		{
-			Destroy(tmp);
+			Destroy(currentAnimation);
 			blackBox.SetActive (true);
 			blackBox.GetComponentInChildren<Image> ().fillAmount = 0;
-			tmp = Instantiate (finger_Animation, finger_03_pos, Quaternion.identity);
+			currentAnimation = Instantiate (finger_Animation, finger_03_pos, Quaternion.identity);
 			// The Up animation points at the close button of the pointer hint instead of pressing
 			// a hint.
-			tmp.GetComponent<Animator>().CrossFade("Up",0);
+			currentAnimation.GetComponent<Animator>().CrossFade("Up",0);
 			hint_02.SetActive (false);
 			close_Hint_02_Button.SetActive (true);
 		}
 		
 		if (countre == 6) 
 		{
-			Destroy(tmp);
+			Destroy(currentAnimation);
 			close_Hint_02_Button.SetActive (false);
 			blackBox.SetActive (true);
 			blackBox.GetComponentInChildren<Image> ().fillAmount = 1;
@@ -175,9 +175,9 @@ public class Tutorial_02 : MonoBehaviour {
 		
 		if (countre == 8) 
 		{
-			Destroy(tmp);
-			tmp = Instantiate (finger_Animation, finger_04_pos, Quaternion.identity);
-			tmp.GetComponent<Animator>().CrossFade("Down",0);
+			Destroy(currentAnimation);
+			currentAnimation = Instantiate (finger_Animation, finger_04_pos, Quaternion.identity);
+			currentAnimation.GetComponent<Animator>().CrossFade("Down",0);
 			dialogBox.SetActive (false);
 			nextButton.SetActive (false);
 			hint_03.SetActive (true);
@@ -187,7 +187,7 @@ public class Tutorial_02 : MonoBehaviour {
 
 		if (countre == 9) 
 		{
-			Destroy(tmp);
+			Destroy(currentAnimation);
 			blackBox.SetActive(false);
 			dialogBox.SetActive(false);
 			hint_03.SetActive(false);
